@@ -1,0 +1,230 @@
+using UnityEngine;
+using System.Collections;
+using System;
+using System.Collections.Generic;
+
+public class GuiScroll : CustomBehaviour
+{
+    public Transform endGag;
+    public bool playOnAwake = true;
+
+    private readonly float TOUCH_SPEED = 40f;
+    private readonly float INERTIA_SPEED_FACTOR = 0.4f;
+    private readonly float SMOOTH_TIME_LIMIT = 0.7f;
+    private readonly float BACK_SPEED_FACTOR = 5f;
+
+    private System.Action<iPhoneTouch>[] _callbacks;
+    private Vector2 _prevTyc;
+    private Vector2 _lastDelta;
+
+    private float TOUCH_SCROLL_FACTOR;
+    private float _curScrollFactor;
+
+    /// <summary>
+    /// The list is in bounds while its top is at or past z 0 and the end marker has not passed z 0.
+    /// </summary>
+    private bool isInBounds { get { return transform.position.z >= 0f && endGag.position.z <= 0f; } }
+
+    private void Awake()
+    {
+        // Scales the touch delta by screen height so one full-height swipe moves the list about
+        // 400 units on any device.
+        TOUCH_SCROLL_FACTOR = 400f/Screen.height;
+
+        // One callback per touch phase, indexed by the phase's numeric value; Ended and Canceled
+        // both finish the drag.
+        _callbacks = new System.Action<iPhoneTouch>[Enum.GetValues(typeof(iPhoneTouchPhase)).Length];
+        for (int i = 0; i < _callbacks.Length; i++)
+        {
+            switch (i)
+            {
+                case 0: _callbacks[i] = OnTouch; break;
+                case 1: _callbacks[i] = OnMove; break;
+                case 2: _callbacks[i] = OnStat; break;
+
+                //Вот два последних, если что:
+                case 3: _callbacks[i] = OnUp; break;
+                case 4: _callbacks[i] = OnUp; break;
+                default: break;
+            }
+        }
+
+        GamepadController.GamePadAxisPopup_Event += GamepadAxisHandler;
+    }
+
+    private void Start()
+    {
+        if (playOnAwake)
+        {
+            StartCoroutine(Scroll(TOUCH_SPEED));
+        }
+    }
+
+    private void Update()
+    {
+        if (Input.touchCount == 1)
+        {
+            iPhoneTouch _t = Input.touches[0].ToEmulTouch(_prevTyc);
+            _callbacks[(int)_t.phase].Invoke(_t);
+            _prevTyc = _t.position;
+        }
+    }
+
+    private void OnTouch(iPhoneTouch t)
+    {
+        _curScrollFactor = TOUCH_SCROLL_FACTOR;
+        StopAllCoroutines();
+    }
+
+    private void OnMove(iPhoneTouch t)
+    {
+        float shift = (t.position - t.prevPosition).y;
+        Move(shift);
+    }
+
+    private void OnStat(iPhoneTouch t) { }
+
+    private void OnDestroy()
+    {
+        GamepadController.GamePadAxisPopup_Event -= GamepadAxisHandler;
+    }
+
+    private void Move(float shift)
+    {
+        if (!isInBounds)
+        {
+            float distToCurBorder;
+            if (transform.position.z < 0f)
+            {
+                distToCurBorder = -transform.position.z;
+            }
+            else
+            {
+                distToCurBorder = endGag.position.z;
+            }
+            // Past an edge the drag is damped: 10 units beyond the border gives a quarter of the
+            // normal factor.
+            _curScrollFactor = TOUCH_SCROLL_FACTOR / (1 + distToCurBorder * 0.3f);
+        }
+        else
+        {
+            _curScrollFactor = TOUCH_SCROLL_FACTOR;
+        }
+        transform.position += new Vector3(0, 0, shift * _curScrollFactor);
+    }
+
+    private void OnUp(iPhoneTouch t)
+    {
+        _lastDelta = t.deltaPosition;
+        if (isInBounds)
+        {
+            StartCoroutine(MoveInertion());
+        }
+        else
+        {
+            StartCoroutine(MoveBack());
+        }
+    }
+
+
+    private void GamepadAxisHandler(GamepadAxisState ctrl)
+    {
+        Vector2 direction = ctrl.direction;
+        GamepadPressState pressState = ctrl.pressed;
+
+        switch (ctrl.control)
+        {
+            
+            case GamepadAxisControl.ANALOG_RIGHT:
+                  
+                    if (pressState == GamepadPressState.BEGIN)
+                    {
+                        _curScrollFactor = TOUCH_SCROLL_FACTOR;
+                        StopAllCoroutines();
+                    }
+
+                    if (pressState == GamepadPressState.PRESSED)
+                    {
+                        float shiftz;
+                        // Stick input is scaled by frame time so scroll speed does not depend on
+                        // frame rate; y is negated to match touch direction.
+                        shiftz = direction.y * Time.deltaTime * 500;
+                        Move (-shiftz);
+                    }
+
+                    if (pressState == GamepadPressState.END)
+                    {
+                        StartCoroutine(MoveBack());
+                    }
+                break;
+
+            default:
+                break;
+        }
+
+    }
+
+    private IEnumerator Scroll(float speed)
+    {
+        yield return new WaitForSeconds(1);
+        // Auto-scrolls once after one second until the end marker reaches z 0; any touch stops it.
+        while (endGag.position.z < 0f)
+        {
+            transform.position += new Vector3(0, 0, speed * Time.deltaTime);
+            yield return null;
+        }
+    }
+
+    private IEnumerator MoveInertion()
+    {
+        float magnitud = Mathf.Abs(_lastDelta.y);
+        // Glide length is the release delta in seconds, capped at 0.7, with speed falling linearly
+        // to zero.
+        if (magnitud > SMOOTH_TIME_LIMIT)
+        {
+            magnitud = SMOOTH_TIME_LIMIT;
+        }
+        float t = 0f;
+        while (t < magnitud)
+        {
+            transform.position += new Vector3(0, 0, (1 - t / magnitud) * INERTIA_SPEED_FACTOR * _lastDelta.y);
+            if (!isInBounds)
+            {
+                // Outside the bounds the glide time grows faster so the overshoot ends sooner,
+                // then MoveBack pulls it in.
+                t *= 1.3f;             
+            }
+            yield return null;
+            t += Time.deltaTime;
+        }
+		
+        if (!isInBounds)
+        {
+            StartCoroutine(MoveBack());
+        }
+    }
+
+    private IEnumerator MoveBack()
+    {
+        float factor;
+        Transform tr;
+        if (transform.position.z < 0f)
+        {
+            // Speed is proportional to the distance from the border, so the return eases out as it
+            // nears it.
+            factor = -transform.position.z * BACK_SPEED_FACTOR;
+            tr = transform;
+        }
+        else
+        {
+            factor = -endGag.position.z * BACK_SPEED_FACTOR;
+            tr = endGag;
+        }
+        while (!isInBounds)
+        {
+            transform.position += new Vector3(0, 0, factor * Time.deltaTime);
+            factor = -tr.position.z * BACK_SPEED_FACTOR;
+            yield return null;
+        }
+    }
+}
