@@ -1088,7 +1088,7 @@ public class CameraController : SingleScript<CameraController>
     private IEnumerator FadeUp()
     {
         // Fades the black overlay from opaque to clear over 1 / FADE_SPEED = 1 s. Input is
-        // re-enabled only when CSCompleteWorld.worldCompleted is NON.
+        // re-enabled only when CSCompleteWorld.worldCompleted is NONE.
         _isInFadeNow = true;
 
         fadeRenderer.gameObject.SetActive(true);
@@ -1105,7 +1105,7 @@ public class CameraController : SingleScript<CameraController>
             {
                 fadeRenderer.gameObject.SetActive(false);
                 
-                if (CSCompleteWorld.worldCompleted == OpenWorld.NON)
+                if (CSCompleteWorld.worldCompleted == OpenWorld.NONE)
                 {
                     InputManager.instance.SetEnable(true);
                     NonScriptableSingleton<RateManager>.instance.CheckRatePopup();

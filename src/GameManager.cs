@@ -528,6 +528,7 @@ public class GameManager : SingleScript<GameManager>
 				fadeRenderer.gameObject.SetActive(false);
 				InputManager.instance.SetEnable(true);
 				Invoke("HideTitle", 1.5f);
+				StartCount();
 				yield break;
 			}
 			alfa -= Time.deltaTime * FADE_SPEED;

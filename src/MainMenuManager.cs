@@ -16,9 +16,9 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 	private int _curWorldNum;
 	private int _curSelectedLevelNum;	
 	/// <summary>
-	/// Sized by WORDS_COUNT. The indexer below does no range check.
+	/// Sized by WORLDS_AMOUNT. The indexer below does no range check.
 	/// </summary>
-	private MainMenuWorldItem[] _worldItems = new MainMenuWorldItem[PlayerProfile.WORDS_COUNT];
+	private MainMenuWorldItem[] _worldItems = new MainMenuWorldItem[PlayerProfile.WORLDS_AMOUNT];
 	private MainMenuLevelItem currentSelectedLevelItem;
 	
 	public MainMenuWorldItem this[int index]
@@ -51,7 +51,7 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 	
 	public IEnumerator GetEnumerator()
 	{
-		for(int i = 0; i < PlayerProfile.WORDS_COUNT; i++)
+		for(int i = 0; i < PlayerProfile.WORLDS_AMOUNT; i++)
 		{
 			yield return _worldItems[i];
 		}
@@ -68,7 +68,7 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 		
 		if(isMainMenuDisabled == true)
 		{
-			if(CSCompleteWorld.worldCompleted == WorldNums.ZERO)
+			if(CSCompleteWorld.worldCompleted == OpenWorld.NONE)
 			{
 				SingleScript<MenuGUI>.instance.Show();
 				
@@ -115,7 +115,7 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 		
 		bool saveSelection = false;
 		
-		if(CSCompleteWorld.worldCompleted == WorldNums.ZERO)
+		if(CSCompleteWorld.worldCompleted == OpenWorld.NONE)
 		{
    			// Coming back from the editor resets the selection to the first level of the last
    			// available world.
@@ -157,7 +157,7 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 		}
 		else
 		{
-			SingleScript<CameraController>.instance.SetUp();	
+			SingleScript<CameraController>.instance.SetUp(false);	
 		}
 	}
 			
@@ -183,7 +183,7 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 	//create all levels
 	private void CreateScene()
 	{
-		// X offsets of the world prefabs. There must be at least WORDS_COUNT entries or the loop
+		// X offsets of the world prefabs. There must be at least WORLDS_AMOUNT entries or the loop
 		// below goes out of range.
 		float[] k = {0, -761.5f, -1497.8f, -2238, -3020};
 			
@@ -215,13 +215,13 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 	//setting the current progress
 	private void SetProgress()
 	{		
-		for(int i = 0; i < PlayerProfile.WORDS_COUNT; i++)
+		for(int i = 0; i < PlayerProfile.WORLDS_AMOUNT; i++)
 		{
 			//configure world items
 			_worldItems[i].ConfigureWorld(i);
 			// Worlds are linked as a chain. The first has no previous world and the last has no
 			// next one.
-			_worldItems[i].SetNext(i < PlayerProfile.WORDS_COUNT - 1 ? _worldItems[i + 1] : null);
+			_worldItems[i].SetNext(i < PlayerProfile.WORLDS_AMOUNT - 1 ? _worldItems[i + 1] : null);
 			_worldItems[i].SetPrev(i > 0 ? _worldItems[i - 1] : null); 
 			
 			LevelStates[] states = NonScriptableSingleton<PlayerProfile>.instance[i];
@@ -239,7 +239,7 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 	//switch off level item rings
 	private void SwitchWorldLevels(bool all = false)
 	{
-		for(int i = 0; i < PlayerProfile.WORDS_COUNT; i++)
+		for(int i = 0; i < PlayerProfile.WORLDS_AMOUNT; i++)
 		{
 			if(all || i != _curWorldNum)
 			{
@@ -347,7 +347,7 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 		{
 			// A completed world selects its last level. Otherwise the world's opened level is
 			// selected.
-			item = SingleScript<MainMenuManager>.instance.currentWorld[PlayerProfile.COMPLETED_LEVELS_COUNT - 1];
+			item = SingleScript<MainMenuManager>.instance.currentWorld[PlayerProfile.LEVEL_PER_WORLD_AMOUNT - 1];
 		}
 		else
 		{        	
@@ -442,20 +442,20 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 			return;
 		
 		// 0 completed allows only the first level. n completed (below the cap) allows n+1 levels,
-		// e.g. 4 gives 5. A full world allows COMPLETED_LEVELS_COUNT.
+		// e.g. 4 gives 5. A full world allows LEVEL_PER_WORLD_AMOUNT.
 		int completedLevelsCount = PlayerProfile.GetCompletedLevelsForWorld(SingleScript<MainMenuManager>.instance.currentWorldNum).Length;
 		
 		int maxCount = 1; //maximum selection count
 		
 
 
-		if( completedLevelsCount > 0 && completedLevelsCount < PlayerProfile.COMPLETED_LEVELS_COUNT)
+		if( completedLevelsCount > 0 && completedLevelsCount < PlayerProfile.LEVEL_PER_WORLD_AMOUNT)
 		{
 			maxCount = completedLevelsCount + 1;
 		}
-		else if(completedLevelsCount == PlayerProfile.COMPLETED_LEVELS_COUNT)
+		else if(completedLevelsCount == PlayerProfile.LEVEL_PER_WORLD_AMOUNT)
 		{
-			maxCount = PlayerProfile.COMPLETED_LEVELS_COUNT;
+			maxCount = PlayerProfile.LEVEL_PER_WORLD_AMOUNT;
 		}	
 		
 		

@@ -44,7 +44,7 @@ public class MainMenuPopup : PopupBase
     /// </summary>
     protected override void CloseGUI()
     {
-        PurchaseProcessor.UpdateEnergy_Event -= OnUpdateEnergy;
+        FireflyManager.UpdateEnergy_Event -= OnUpdateEnergy;
     }
 
     /// <summary>

@@ -94,7 +94,7 @@ public class MainMenuWorldItem : CustomBehaviour
 			_levelItems[i].transform.parent = _levelItemsRoots[i];
 
 			// создаем мухл
-			if (NonScriptableSingleton<PlayerProfile>.instance[number][i].levelState != LevelState.LOCKED &&
+			if (NonScriptableSingleton<PlayerProfile>.instance[number][i].levelState != LevelState.CLOSED &&
 			    NonScriptableSingleton<PlayerProfile>.instance[number][i].flyHarvested == false)
 			{
 				// A fly pickup appears only on unlocked levels whose fly isn't harvested. It is
@@ -143,7 +143,7 @@ public class MainMenuWorldItem : CustomBehaviour
       _levelItems[levelNum].SetStarsCount(starsCount);
 
       // если уровень не заблокирован то устанавливаем ему ГУИ имя
-		  if (state != LevelState.LOCKED)
+		  if (state != LevelState.CLOSED)
 		  {
 		    if (state == LevelState.OPENED)
 		    {
@@ -167,7 +167,7 @@ public class MainMenuWorldItem : CustomBehaviour
 		{
 			// Unlock state comes from the profile, not from SetLevelState, and locked levels stay
 			// disabled.
-			if (NonScriptableSingleton<PlayerProfile>.instance[number][i].levelState != LevelState.LOCKED)
+			if (NonScriptableSingleton<PlayerProfile>.instance[number][i].levelState != LevelState.CLOSED)
 			{
 				_levelItems[i].collider.enabled = true;
 				_levelItems[i].levelInfo.SetActive(true);

@@ -249,7 +249,7 @@ public class PlayerProfile : NonScriptableSingleton<PlayerProfile>
                     levelState = (levelnum == 0 && levelState != LevelState.COMPLETED) ? LevelState.OPENED : levelState,
                     gotStars = gotStars,
                     time = (time <= 0) ? float.MaxValue : time,
-                    flyHarvested = true
+                    flyHarvested = energyState
                 };
             }
         }

@@ -74,7 +74,7 @@ public class PopupManager : NonScriptableSingleton<PopupManager>
 		position.y += _activePopups.Count * _stepHeight;		
 		// The prefab is loaded by the enum's name, so every PopupTypes value needs a matching
 		// prefab under Prefabs/Popups.
-		GameObject wnd = (GameObject)Instantiate(Resources.Load("Prefabs/Popups/" + popupType), position, Quaternion.identity);
+		GameObject wnd = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Popups/" + popupType), position, Quaternion.identity);
 		PopupBase popup = wnd.GetComponent<PopupBase>();
 		popup.Open(withFade);
 		

@@ -1,0 +1,5 @@
+public enum AnimPlayMode
+{
+	FORWARD,
+	REVERSE
+}

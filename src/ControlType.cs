@@ -1,0 +1,7 @@
+public enum ControlType
+{
+	STATIC,
+	MOVING,
+	TELEPORTATION,
+	STATIC_USABLE
+}

@@ -1,0 +1,8 @@
+public enum FailPopupTypes
+{
+	SERV,
+	FB,
+	TWITTER,
+	INET,
+	G_P
+}

@@ -1,0 +1,6 @@
+public enum GamepadAxisControl
+{
+	DPAD,
+	ANALOG_LEFT,
+	ANALOG_RIGHT
+}

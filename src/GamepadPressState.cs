@@ -1,0 +1,7 @@
+public enum GamepadPressState
+{
+	UNCONFIGURED,
+	BEGIN,
+	PRESSED,
+	END
+}

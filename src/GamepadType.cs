@@ -1,0 +1,5 @@
+public enum GamepadType
+{
+	GOOGLETV_DEV,
+	PS4
+}

@@ -1,0 +1,4 @@
+public static class GlobalConfig
+{
+	public const string VERSION = "1.0";
+}

@@ -1,0 +1,6 @@
+public enum HardwareLevel
+{
+	LOW,
+	MIDDLE,
+	HIGH
+}

@@ -1,0 +1,6 @@
+public enum LevelObjectState
+{
+	NONE,
+	ACTIVATED,
+	REVERSED
+}

@@ -1,0 +1,12 @@
+public enum LevelObjectTypes
+{
+	BANDIT,
+	BUD,
+	ENERGY,
+	STAR,
+	MIRROR,
+	PORTAL,
+	HOARDER,
+	SPOTLIGHT,
+	CONSTRUCTION
+}

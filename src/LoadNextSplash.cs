@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public partial class LoadNext
+{
+	/// <summary>
+	/// Shows the splash while the Preloader scene loads.
+	/// </summary>
+	private void LoadSplash()
+	{
+		renderer.enabled = true;
+	}
+}

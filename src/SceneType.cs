@@ -1,0 +1,7 @@
+public enum SceneType
+{
+	LEVEL,
+	MENU,
+	OPENING,
+	EDITOR
+}

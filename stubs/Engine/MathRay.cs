@@ -1,0 +1,44 @@
+// Stand-in for the Unity engine's Ray type, written for this project from the game's callers.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// A half line from origin along a unit direction.
+	/// </summary>
+	public struct Ray
+	{
+		private Vector3 _origin;
+		private Vector3 _direction;
+
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			_origin = origin;
+			_direction = direction.normalized;
+		}
+
+		#region Public.
+
+		public Vector3 origin { get { return _origin; } set { _origin = value; } }
+		/// <summary>
+		/// Always kept at unit length.
+		/// </summary>
+		public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
+
+		/// <summary>
+		/// The point distance units along the ray.
+		/// </summary>
+		public Vector3 GetPoint(float distance)
+		{
+			return _origin + _direction * distance;
+		}
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "Origin: {0}, Dir: {1}", _origin, _direction);
+		}
+
+		#endregion
+	}
+}
