@@ -115,6 +115,9 @@ public static class Device
 		if (buds.Length > 0)
 			s.AppendLine("buds closed: " + Array.FindAll(buds, b => b.ModelMain.activeSelf).Length + " of " + buds.Length);
 
+		if (GameManager.instance != null)
+			s.AppendLine("stars: " + StarsManager.StarsCount);
+
 		Camera cam = Camera.main;
 		if (cam != null)
 		{
@@ -363,6 +366,9 @@ public static class Device
 				continue;
 			}
 			string what = go.name.Replace("(Clone)", "");
+			LevelObject levelObject = go.GetComponentInParent<LevelObject>();
+			if (levelObject != null)
+				what += " " + levelObject.objectState;
 			if (level != null)
 				what = "level " + (go.GetComponentInParent<MainMenuWorldItem>().number + 1) + "-" + go.name.Replace("LevelItem_", "") + " " + level.levelState + " stars " + level.GetStarsCount() + (MainMenuLevelItem.selector != null && MainMenuLevelItem.selector.activeInHierarchy && MainMenuLevelItem.selector.transform.position == go.transform.position ? " <selected>" : "");
 			s.AppendLine("  " + what + Screen2(cam, go.transform.position));

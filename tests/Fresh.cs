@@ -18,17 +18,14 @@ public abstract class Fresh : IDisposable
 
 	protected Fresh()
 	{
-		RestoreStatics();
 		Directory.CreateDirectory(prefsFile + ".obb");
-		// The expansion file is there unless a test removes it.
-		File.WriteAllText(Path.Combine(prefsFile + ".obb", "main.obb"), "");
 	}
 
-	// A new start of the program on this test's save.
-	protected void Start()
+	// A new start of the program on this test's save; a null folder is a device without storage.
+	protected void Start(bool withStorage = true)
 	{
 		RestoreStatics();
-		Device.Boot(prefsFile, prefsFile + ".obb");
+		Device.Boot(prefsFile, withStorage ? prefsFile + ".obb" : null);
 	}
 
 	protected string Run(params string[] commands)
@@ -37,6 +34,19 @@ public abstract class Fresh : IDisposable
 		foreach(string command in commands)
 			output += Device.Run(command);
 		return output;
+	}
+
+	// The scenes shown, in order, while the given seconds of frames run.
+	protected List<string> ScenesWithin(float seconds)
+	{
+		List<string> scenes = new List<string>() {Application.loadedLevelName};
+		for(float t = 0; t < seconds; t += Device.FRAME_TIME)
+		{
+			Device.Wait(Device.FRAME_TIME);
+			if(scenes[scenes.Count - 1] != Application.loadedLevelName)
+				scenes.Add(Application.loadedLevelName);
+		}
+		return scenes;
 	}
 
 	public void Dispose()
