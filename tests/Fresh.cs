@@ -18,6 +18,10 @@ public abstract class Fresh : IDisposable
 
 	protected Fresh()
 	{
+		// Before the first start the test may write its save through the game's own code.
+		RestoreStatics();
+		EngineHost.Reset();
+		EngineHost.prefsFile = prefsFile;
 		Directory.CreateDirectory(prefsFile + ".obb");
 	}
 
