@@ -113,7 +113,11 @@ public static class Device
 			s.AppendLine("playing:" + playing);
 		CSOpenHelper[] buds = UnityEngine.Object.FindObjectsOfType<CSOpenHelper>();
 		if (buds.Length > 0)
-			s.AppendLine("buds closed: " + Array.FindAll(buds, b => b.ModelMain.activeSelf).Length + " of " + buds.Length);
+			s.AppendLine("buds closed: " + Array.FindAll(buds, b => b.ModelMain.activeSelf).Length + " of " + buds.Length + ", world 1 light map " + ResourcesManager.instance.worldMaterials[0].GetTexture("_LightMap").name);
+
+		string sounds = string.Join(" ", SoundManager.playing);
+		if (sounds.Length > 0)
+			s.AppendLine("sounds: " + sounds);
 
 		if (GameManager.instance != null)
 			s.AppendLine("stars: " + StarsManager.StarsCount);

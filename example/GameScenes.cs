@@ -19,6 +19,7 @@ public static class GameScenes
 	#region Public.
 	public const string SELECTOR = "Prefabs/SelectionProxy";
 	public const string TELEPORT_PLACE = "Prefabs/TeleportPlace";
+	public const string FIREFLY = "Prefabs/Firefly";
 
 	public static void Register()
 	{
@@ -33,6 +34,7 @@ public static class GameScenes
 
 		EngineHost.RegisterPrefab(SELECTOR, () => Blank.Object("SelectionProxy").AddComponent<SelectionProxy>().gameObject);
 		EngineHost.RegisterPrefab(TELEPORT_PLACE, TeleportPlace);
+		EngineHost.RegisterPrefab(FIREFLY, Firefly);
 		// Prefabs/GamepadHints/CutsceneMenu is the opening's (Scenes).
 		foreach (string hint in new string[] { "Level0", "Level1", "Level2", "Teleportation", "Discharge" })
 		{
@@ -66,7 +68,9 @@ public static class GameScenes
 		gui.fireflyButtonCollider = firefly.collider;
 		gui.fireflyIcon = Blank.Object("FireflyIcon", guiGo.transform, 560f, 0f, -300f);
 		gui.fireflyEnergy = Blank.Text("FireflyEnergy", guiGo.transform, "", 560f, -250f);
+		// The reminder plays only when GameManager finds the player idle.
 		gui.fireflyReminder = Blank.Object("FireflyReminder", guiGo.transform, 560f, 0f, -300f).AddComponent<ParticleSystem>();
+		gui.fireflyReminder.playOnAwake = false;
 		gui.pauseButton = Blank.Button<PelnevikButton>("PauseButton", guiGo.transform, guiGo, "OnPause", 560f, 300f).gameObject;
 
 		GameObject managerGo = Blank.Object("GameManager", null, 0f, FADE_HEIGHT, 0f);
@@ -78,7 +82,8 @@ public static class GameScenes
 
 		Blank.Object("LevelDummyHolder").AddComponent<LevelDummyHolder>();
 		Blank.Object("SolutionManager").AddComponent<SolutionManager>();
-		Blank.Object("FireflySpawner", null, 0f, GUI_HEIGHT, 0f).AddComponent<FireflySpawner>();
+		FireflySpawner spawner = Blank.Object("FireflySpawner", null, 0f, GUI_HEIGHT, 0f).AddComponent<FireflySpawner>();
+		spawner.fireflyPrefab = (Resources.Load(FIREFLY) as GameObject).GetComponent<FireflyController>();
 	}
 
 	/// <summary>
@@ -197,6 +202,27 @@ public static class GameScenes
 	{
 		GameObject go = Blank.Object("TeleportPlace");
 		Model(go.transform);
+		return go;
+	}
+
+	/// <summary>
+	/// The firefly FireflySpawner brings out (no button does: GameGUI destroys the firefly button); it has no
+	/// zone to be sent back from.
+	/// </summary>
+	private static GameObject Firefly()
+	{
+		GameObject go = Blank.Object("Firefly");
+		go.AddComponent<HaloProxy>();
+		FireflyController firefly = go.AddComponent<FireflyController>();
+		firefly.haloProxyParams = new HaloProxyParams() { activationTime = 0.5f, initialSize = 1f };
+		firefly.touchCollider = Blank.Collider(go, TOUCH_SIZE, TOUCH_SIZE, TOUCH_SIZE);
+		firefly.ghostPlane = Blank.Object("GhostPlane", go.transform).transform;
+		firefly.selectionParticles = Blank.Object("SelectionParticles", go.transform).AddComponent<ParticleSystem>();
+		firefly.diedParticles = Blank.Object("DiedParticles", go.transform).AddComponent<ParticleSystem>();
+		firefly.modelGo = Blank.Object("Model", go.transform);
+		Blank.Renderer(firefly.modelGo);
+		firefly.energyLabel = Blank.Text("EnergyLabel", go.transform);
+		firefly.energyLabel.gameObject.SetActive(false);
 		return go;
 	}
 	#endregion

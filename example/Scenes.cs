@@ -27,7 +27,7 @@ public static class Scenes
 			for (int i = 0; i < PlayerProfile.WORLDS_AMOUNT; i++)
 			{
 				string name = "w_" + i;
-				EngineHost.RegisterPrefab(path + name, () => World(name));
+				EngineHost.RegisterPrefab(path + name, () => World(name, path));
 			}
 			EngineHost.RegisterPrefab(path + "sky", () => Model("sky"));
 			EngineHost.RegisterPrefab(path + "stars", Stars);
@@ -159,7 +159,7 @@ public static class Scenes
 	/// 5x5 snake from the screen's lower left (the map camera looks along -z, so screen right is world -x),
 	/// each with star anchors; sun, quality presets and the faded scenery.
 	/// </summary>
-	private static GameObject World(string name)
+	private static GameObject World(string name, string folder)
 	{
 		GameObject go = Blank.Object(name);
 		Blank.Collider(go, 474, 320, 2);
@@ -179,7 +179,8 @@ public static class Scenes
 
 		world.mainSun = Model("Sun", model, 0, 250, -300);
 		world.qHelper = Blank.Object("Quality", model).AddComponent<QualityHelper>();
-		world.qHelper.enabledPreset = Blank.Object("Preset", world.qHelper.transform).transform;
+		// The preset is named after the prefab folder (MenuLow or MenuNorm), so the quality in use shows.
+		world.qHelper.enabledPreset = Blank.Object(folder.Replace("Prefabs/", "").TrimEnd('/'), world.qHelper.transform).transform;
 		Blank.Object("Dark", world.qHelper.enabledPreset);
 		Blank.Object("Light", world.qHelper.enabledPreset);
 		world.fadeRenderrer = new MeshRenderer[] { Blank.Renderer(Blank.Object("Stuff", model, 0, 0, -50)) };
@@ -229,7 +230,8 @@ public static class Scenes
 		helper.ModelCS = Model("ModelCS", go.transform);
 		helper.ModelMain = Model("ModelMain", go.transform);
 		helper.ModelMain.SetActive(false);
-		Blank.Clips(go, "close", 1f, "pulse", 1f);
+		// The last bud pulses on until the tap.
+		Blank.Clips(go, "close", 1f, "pulse", 1f)["pulse"].clip.wrapMode = WrapMode.Loop;
 		helper.anim = go.AddComponent<AnimationProxy>();
 		return go;
 	}

@@ -33,7 +33,8 @@ public class AnimationProxy : MonoBehaviour
 		state.time = mode == AnimPlayMode.REVERSE ? state.length : 0f;
 		anim.Play(clipName);
 
-		_timeLeft = state.length / speed;
+		// A looping clip plays on and never ends.
+		_timeLeft = state.wrapMode == WrapMode.Loop ? float.PositiveInfinity : state.length / speed;
 		_isPlaying = true;
 	}
 	#endregion

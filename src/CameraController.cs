@@ -577,9 +577,9 @@ public class CameraController : SingleScript<CameraController>
             Vector3 nextPos = goTo.transform.position;
             nextPos.z = Z_POS_ZOOM_MAX;
             Vector3 dir = (ClampHitPoint(nextPos) - transform.position).normalized;
+            // ZoomIn hides the GUI itself; hiding it here again undid the Show of a zoom that ends
+            // at once (the camera already zoomed on the level), leaving level view without back.
             StartCoroutine(ZoomIn(ZOOM_SPEED*0.5f, dir));
-            
-            SingleScript<MenuGUI>.instance.Hide();
         }
         else
         {   //мы не у цели
@@ -593,13 +593,15 @@ public class CameraController : SingleScript<CameraController>
     private void SelectLevelItemOnZoom()
     {
         MainMenuLevelItem goTo;
-        if (PlayerProfile.isCurrentWorldCompleted)
+        // The map's world, not the profile's current one: that chose a closed level of another world.
+        int world = MainMenuManager.instance.currentWorldNum;
+        if (PlayerProfile.IsWorldComplited(world))
         {
             goTo = MainMenuManager.instance.currentWorld[24];
         }
         else
         {
-            goTo = MainMenuManager.instance.currentWorld[PlayerProfile.completedLevelsForCurrentWorld.Length];
+            goTo = MainMenuManager.instance.currentWorld[PlayerProfile.GetCompletedLevelsForWorld(world).Length];
         }
 
         if (GamepadController.isActive)

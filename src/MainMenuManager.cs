@@ -343,7 +343,8 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 		
 		MainMenuLevelItem item;
 		
-		if(PlayerProfile.isCurrentWorldCompleted)
+		// The map's world, not the profile's current one: that chose a closed level of another world.
+		if(PlayerProfile.IsWorldComplited(currentWorldNum))
 		{
 			// A completed world selects its last level. Otherwise the world's opened level is
 			// selected.
