@@ -64,7 +64,8 @@ public static class Blank
 		Renderer(Object("button_body", go.transform));
 		Renderer(Object("button_body_ON", go.transform));
 		Renderer(Object("button_selector", go.transform));
-		Collider(go, 1, 0.2f, 1);
+		// A button's face in the popups' x/z plane.
+		Collider(go, 60, 1, 30);
 		T b = go.AddComponent<T>();
 		b.target = target;
 		b.invokeOnUp = invokeOnUp;

@@ -36,11 +36,13 @@ public static class GameScenes
 		EngineHost.RegisterPrefab(TELEPORT_PLACE, TeleportPlace);
 		EngineHost.RegisterPrefab(FIREFLY, Firefly);
 		// Prefabs/GamepadHints/CutsceneMenu is the opening's (Scenes).
-		foreach (string hint in new string[] { "Level0", "Level1", "Level2", "Teleportation", "Discharge" })
+		foreach (string hint in new string[] { "Level0", "Level1", "Level2" })
 		{
 			string name = hint;
-			EngineHost.RegisterPrefab("Prefabs/GamepadHints/" + name, () => Blank.Object(name));
+			EngineHost.RegisterPrefab("Prefabs/GamepadHints/" + name, () => Scenes.Hint(name, "hint.select", "hint.move", "hint.pause"));
 		}
+		EngineHost.RegisterPrefab("Prefabs/GamepadHints/Teleportation", () => Scenes.Hint("Teleportation", "hint.action"));
+		EngineHost.RegisterPrefab("Prefabs/GamepadHints/Discharge", () => Scenes.Hint("Discharge", "hint.action"));
 	}
 	#endregion
 

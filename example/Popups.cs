@@ -42,9 +42,10 @@ public static class Popups
 		Reg(PopupTypes.LOADING, Loading);
 
 		// The code sets their target to the popup that adds them.
-		EngineHost.RegisterPrefab("Android/ach_button", () => Blank.Button<PelnevikButton>("ach_button", null, null, "OnAch").gameObject);
-		EngineHost.RegisterPrefab("Android/lb_button", () => Blank.Button<PelnevikButton>("lb_button", null, null, "OnLb").gameObject);
-		EngineHost.RegisterPrefab("Android/q_button", () => Blank.Button<PelnevikButton>("q_button", null, null, "OnQuality").gameObject);
+		// The code places both Google Play buttons at one point; their faces sit either side of it.
+		EngineHost.RegisterPrefab("Android/ach_button", () => AndroidButton("ach_button", "OnAch", -70));
+		EngineHost.RegisterPrefab("Android/lb_button", () => AndroidButton("lb_button", "OnLb", 70));
+		EngineHost.RegisterPrefab("Android/q_button", () => AndroidButton("q_button", "OnQuality", 0));
 		EngineHost.RegisterPrefab(ACH_BUTTON, AchievmentButtonPrefab);
 		EngineHost.RegisterPrefab(ACH_BUBBLE, Bubble);
 	}
@@ -438,11 +439,24 @@ public static class Popups
 	}
 
 	/// <summary>
+	/// A button the code instantiates turned by (270, 180, 0): its local x and y lie in the popups' x/z plane.
+	/// </summary>
+	private static GameObject AndroidButton(string name, string handler, float faceX)
+	{
+		BoxCollider face = (BoxCollider)Blank.Button<PelnevikButton>(name, null, null, handler).collider;
+		face.size = new Vector3(60, 30, 1);
+		face.center = new Vector3(faceX, 0, 0);
+		return face.gameObject;
+	}
+
+	/// <summary>
 	/// The achievements list tile; Configure sets its target and handler (OnSelect).
 	/// </summary>
 	private static GameObject AchievmentButtonPrefab()
 	{
 		AchievmentButton b = Blank.Button<AchievmentButton>("ach_item", null, null, string.Empty);
+		// Turned by (270, 180, 0) into the popup's plane, like the Android buttons.
+		((BoxCollider)b.collider).size = new Vector3(60, 30, 1);
 		Icons(b.transform);
 		return b.gameObject;
 	}

@@ -251,7 +251,7 @@ public static class Scenes
 	/// <summary>
 	/// A gamepad hint: HintScript over texts named by their locale keys.
 	/// </summary>
-	private static GameObject Hint(string name, params string[] keys)
+	public static GameObject Hint(string name, params string[] keys)
 	{
 		GameObject go = Blank.Object(name);
 		for (int i = 0; i < keys.Length; i++)

@@ -459,6 +459,7 @@ public class GameManager : SingleScript<GameManager>
 			{
 				ControlProxy cp = (ControlProxy)inp;
 				cp.ControlByGamepad(direction);
+				ResetRemindTimer();
 			}
 		}
 	}

@@ -274,6 +274,9 @@ public class InputManager : SingleScript<InputManager>
 
 		if (_isGameTouch && TouchBegan_Event != null)
 			TouchBegan_Event(t, hit);
+		// A touch in a level keeps the controls reminder away.
+		if (_isGameTouch && GameManager.instance != null)
+			GameManager.instance.ResetRemindTimer();
 	}
 
 	private void UpdateMoved(iPhoneTouch t)

@@ -65,9 +65,10 @@ public class LevelTests : Fresh
 	{
 		// From level 7 on the firefly is shown, and with it the reminder.
 		Launch(7);
-		Run("wait 10");
+		// A touch at 10 s puts the reminder off until 25 s.
+		Run("wait 10", "tap 640 120", "wait 6");
 		Assert.False(GameGUI.instance.fireflyReminder.isPlaying);
-		Run("wait 6");
+		Run("wait 10");
 		Assert.True(GameGUI.instance.fireflyReminder.isPlaying);
 	}
 
