@@ -146,8 +146,13 @@ public class MapTests : Fresh
 		Run("BUTTON_RIGHT", "wait 1");
 		Assert.StartsWith("popup: MainMenuPopup", Device.Show().Split('\n')[1]);
 		Run("BUTTON_RIGHT", "wait 1");
-		Assert.Contains("popup: ExitPopup", Device.Show());
-		Run("BUTTON_DOWN");
+		Assert.Contains("popup: ExitPopup \"Do you really want to quit?\"", Device.Show());
+		// Cancel closes it; OK quits.
+		Run("BUTTON_RIGHT", "wait 1");
+		Assert.StartsWith("popup: MainMenuPopup", Device.Show().Split('\n')[1]);
+		Assert.False(EngineHost.quitRequested);
+		Run("BUTTON_RIGHT", "wait 1", "BUTTON_DOWN");
 		Assert.True(EngineHost.quitRequested);
+		Assert.Empty(EngineHost.errors);
 	}
 }

@@ -28,21 +28,6 @@ public class PopupTests : Fresh
 	}
 
 	[Fact]
-	public void BackOnTheMainMenuAsksToExitAndOkQuits()
-	{
-		StartOnMenu();
-		Run("BUTTON_RIGHT", "wait 1");
-		Assert.Contains("popup: ExitPopup \"Do you really want to quit?\"", Device.Show());
-		Run("BUTTON_RIGHT", "wait 1");
-		Assert.StartsWith("popup: MainMenuPopup", Device.Show().Split('\n')[1]);
-		Assert.False(EngineHost.quitRequested);
-
-		Run("BUTTON_RIGHT", "wait 1", "BUTTON_DOWN");
-		Assert.True(EngineHost.quitRequested);
-		Assert.Empty(EngineHost.errors);
-	}
-
-	[Fact]
 	public void AnAchievementEarnedInALevelIsSavedListedAsDoneAndCumulativeOnesShowProgress()
 	{
 		SaveManager.SaveAchievementProgress("AchReflections", 49);
