@@ -8,7 +8,6 @@ namespace UnityEngine
 	public enum WrapMode
 	{
 		Default = 0,
-		Once = 1,
 		Loop = 2,
 		PingPong = 4,
 		ClampForever = 8
@@ -63,27 +62,6 @@ namespace UnityEngine
 			set { _clip = value; }
 		}
 
-		public bool playAutomatically
-		{
-			get { return _playAutomatically; }
-			set { _playAutomatically = value; }
-		}
-
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState s in States.Values)
-				{
-					if (s.enabled)
-					{
-						return true;
-					}
-				}
-				return false;
-			}
-		}
-
 		public AnimationState this[string name]
 		{
 			get
@@ -126,31 +104,6 @@ namespace UnityEngine
 			{
 				state.enabled = true;
 			}
-		}
-
-		public void Stop()
-		{
-			foreach (AnimationState s in States.Values)
-			{
-				s.enabled = false;
-				s.time = 0f;
-			}
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null)
-			{
-				s.enabled = false;
-				s.time = 0f;
-			}
-		}
-
-		public bool IsPlaying(string name)
-		{
-			AnimationState s = this[name];
-			return s != null && s.enabled;
 		}
 
 		public void AddClip(AnimationClip clip, string newName)
@@ -272,27 +225,9 @@ namespace UnityEngine
 			set { _loop = value; }
 		}
 
-		public float volume
-		{
-			get { return _volume; }
-			set { _volume = value; }
-		}
-
-		public bool playOnAwake
-		{
-			get { return _playOnAwake; }
-			set { _playOnAwake = value; }
-		}
-
 		public bool isPlaying
 		{
 			get { return _playing; }
-		}
-
-		public float time
-		{
-			get { return _time; }
-			set { _time = value; }
 		}
 
 		public void Play()
@@ -316,8 +251,6 @@ namespace UnityEngine
 		private AudioClip _clip;
 		[SerializeField]
 		private bool _loop;
-		[SerializeField]
-		private float _volume = 1f;
 		[SerializeField]
 		private bool _playOnAwake = true;
 		private bool _playing;

@@ -9,7 +9,6 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
 	}
 
@@ -50,17 +49,6 @@ namespace UnityEngine
 		{
 			get { return _targetFrameRate; }
 			set { _targetFrameRate = value; }
-		}
-
-		/// <summary>A folder beside the prefs file.</summary>
-		public static string persistentDataPath
-		{
-			get
-			{
-				string dir = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(EngineHost.prefsFile)), "persistent");
-				Directory.CreateDirectory(dir);
-				return dir;
-			}
 		}
 
 		/// <summary>Loads at the end of this frame.</summary>
@@ -237,11 +225,6 @@ namespace UnityEngine
 			Object found = Load(path);
 			return systemTypeInstance.IsInstanceOfType(found) ? found : null;
 		}
-
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path, typeof(T)) as T;
-		}
 		#endregion
 
 		#region Private.
@@ -282,10 +265,6 @@ namespace UnityEngine
 	/// <summary>A text file from Resources.</summary>
 	public class TextAsset : Object
 	{
-		public TextAsset()
-		{
-		}
-
 		public TextAsset(string text)
 		{
 			_text = text;
@@ -294,11 +273,6 @@ namespace UnityEngine
 		public string text
 		{
 			get { return _text; }
-		}
-
-		public byte[] bytes
-		{
-			get { return System.Text.Encoding.UTF8.GetBytes(_text ?? ""); }
 		}
 
 		[SerializeField]

@@ -26,12 +26,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float fieldOfView
-		{
-			get { return _fieldOfView; }
-			set { _fieldOfView = value; }
-		}
-
 		public bool orthographic
 		{
 			get { return _orthographic; }
@@ -42,12 +36,6 @@ namespace UnityEngine
 		{
 			get { return _orthographicSize; }
 			set { _orthographicSize = value; }
-		}
-
-		public float nearClipPlane
-		{
-			get { return _near; }
-			set { _near = value; }
 		}
 
 		public float farClipPlane

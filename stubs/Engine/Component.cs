@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine, written for this project from the game's calls (not the engine's code):
 // Component, Behaviour, MonoBehaviour.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -48,16 +47,6 @@ namespace UnityEngine
 			return _gameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return _gameObject.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return _gameObject.GetComponents<T>();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return _gameObject.GetComponentInChildren<T>();
@@ -81,21 +70,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName)
 		{
 			_gameObject.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			_gameObject.SendMessage(methodName, options);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			_gameObject.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			_gameObject.SendMessage(methodName, value, options);
 		}
 		#endregion
 
@@ -157,11 +131,6 @@ namespace UnityEngine
 			return Coroutines.Start(this, routine, methodName);
 		}
 
-		public void StopCoroutine(string methodName)
-		{
-			Coroutines.Stop(this, methodName);
-		}
-
 		public void StopAllCoroutines()
 		{
 			Coroutines.Stop(this, null);
@@ -172,19 +141,9 @@ namespace UnityEngine
 			Coroutines.AddInvoke(this, methodName, time);
 		}
 
-		public void CancelInvoke()
-		{
-			Coroutines.CancelInvoke(this, null);
-		}
-
 		public void CancelInvoke(string methodName)
 		{
 			Coroutines.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Coroutines.IsInvoking(this, methodName);
 		}
 		#endregion
 

@@ -137,11 +137,6 @@ namespace UnityEngine
 			_invokes.RemoveAll(i => i.owner == (object)owner && (name == null || i.name == name));
 		}
 
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			return _invokes.Exists(i => i.owner == (object)owner && i.name == name);
-		}
-
 		/// <summary>Calls the Invokes that are due, earliest first.</summary>
 		internal static void RunInvokes()
 		{

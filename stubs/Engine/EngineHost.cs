@@ -31,12 +31,6 @@ namespace UnityEngine
 			get { return Application._lastURL; }
 		}
 
-		/// <summary>The last text GUI.Label drew.</summary>
-		public static string lastGUILabel
-		{
-			get { return GUI._lastLabel; }
-		}
-
 		/// <summary>Every live (non-template, not destroyed) GameObject, active or not, creation order.</summary>
 		public static IEnumerable<GameObject> liveObjects
 		{
@@ -111,12 +105,6 @@ namespace UnityEngine
 		public static void SetInternet(bool reachable)
 		{
 			Application._reachability = reachable ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
-		}
-
-		public static void SetScreen(int width, int height)
-		{
-			Screen._width = width;
-			Screen._height = height;
 		}
 		#endregion
 

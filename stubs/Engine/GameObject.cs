@@ -10,10 +10,6 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		#region Public.
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -97,23 +93,11 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponents<T>()
-		{
-			List<T> list = new List<T>();
-			Collect(list, false, true);
-			return list.ToArray();
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			List<T> list = new List<T>();
 			Collect(list, true, false);
 			return list.Count > 0 ? list[0] : default(T);
-		}
-
-		public T[] GetComponentsInChildren<T>()
-		{
-			return GetComponentsInChildren<T>(false);
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -160,11 +144,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			SendMessage(methodName, null, options);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)

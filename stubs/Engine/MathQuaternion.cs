@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's Quaternion math type, written for this project from the game's callers.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -33,7 +32,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return ToEuler(this); }
-			set { this = Euler(value); }
 		}
 
 		/// <summary>
@@ -57,19 +55,6 @@ namespace UnityEngine
 			Vector3 u = new Vector3(q.x, q.y, q.z);
 			Vector3 t = Vector3.Cross(u, v) * 2f;
 			return v + t * q.w + Vector3.Cross(u, t);
-		}
-
-		/// <summary>
-		/// Equal when they are the same rotation to within 1e-6 of their dot product.
-		/// </summary>
-		public static bool operator ==(Quaternion a, Quaternion b)
-		{
-			return Dot(a, b) > 1f - 1e-6f;
-		}
-
-		public static bool operator !=(Quaternion a, Quaternion b)
-		{
-			return !(a == b);
 		}
 
 		public static float Dot(Quaternion a, Quaternion b)
@@ -153,68 +138,6 @@ namespace UnityEngine
 			return AxisRotation(axis, (float)Math.Acos(cos) * Mathf.Rad2Deg);
 		}
 
-		/// <summary>
-		/// Angle in degrees (0..180) of the turn from a to b.
-		/// </summary>
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			if (dot > 1f - 1e-6f)
-				return 0f;
-			return (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-		}
-
-		/// <summary>
-		/// Even-speed turn from a to b by the shorter way, t clamped to 0..1.
-		/// </summary>
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-		}
-
-		/// <summary>
-		/// Normalised linear blend from a to b by the shorter way, t clamped to 0..1.
-		/// </summary>
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			if (Dot(a, b) < 0f)
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-			return Normalized(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-		}
-
-		/// <summary>
-		/// Turns from towards to by at most maxDegreesDelta, never past it.
-		/// </summary>
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f)
-				return to;
-			return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
-		}
-
-		public override bool Equals(object other)
-		{
-			if (!(other is Quaternion))
-				return false;
-			Quaternion q = (Quaternion)other;
-			return x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-		}
-
-		public override int GetHashCode()
-		{
-			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-		}
-
-		/// <summary>
-		/// "(0.0, 0.0, 0.0, 1.0)": one decimal.
-		/// </summary>
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-		}
-
 		#endregion
 
 		#region Private.
@@ -235,31 +158,6 @@ namespace UnityEngine
 			if (m < 1e-10f)
 				return identity;
 			return new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
-		}
-
-		private static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
-		{
-			float cos = Dot(a, b);
-			if (cos < 0f)
-			{
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-				cos = -cos;
-			}
-			float wa, wb;
-			if (cos > 1f - 1e-6f)
-			{
-				// Nearly the same rotation: a straight blend is exact enough.
-				wa = 1f - t;
-				wb = t;
-			}
-			else
-			{
-				double angle = Math.Acos(cos);
-				double sin = Math.Sin(angle);
-				wa = (float)(Math.Sin((1.0 - t) * angle) / sin);
-				wb = (float)(Math.Sin(t * angle) / sin);
-			}
-			return Normalized(new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb));
 		}
 
 		/// <summary>

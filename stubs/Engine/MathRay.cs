@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's Ray type, written for this project from the game's callers.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -20,24 +19,11 @@ namespace UnityEngine
 
 		#region Public.
 
-		public Vector3 origin { get { return _origin; } set { _origin = value; } }
+		public Vector3 origin { get { return _origin; } }
 		/// <summary>
 		/// Always kept at unit length.
 		/// </summary>
-		public Vector3 direction { get { return _direction; } set { _direction = value.normalized; } }
-
-		/// <summary>
-		/// The point distance units along the ray.
-		/// </summary>
-		public Vector3 GetPoint(float distance)
-		{
-			return _origin + _direction * distance;
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "Origin: {0}, Dir: {1}", _origin, _direction);
-		}
+		public Vector3 direction { get { return _direction; } }
 
 		#endregion
 	}

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's Vector2 math type, written for this project from the game's callers.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -21,9 +20,6 @@ namespace UnityEngine
 		#region Public.
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-		public static Vector2 one { get { return new Vector2(1f, 1f); } }
-		public static Vector2 up { get { return new Vector2(0f, 1f); } }
-		public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
@@ -83,23 +79,8 @@ namespace UnityEngine
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-
-		/// <summary>
-		/// Equal when the points are closer than 1e-5.
-		/// </summary>
-		public static bool operator ==(Vector2 a, Vector2 b)
-		{
-			return (a - b).sqrMagnitude < 1e-5f * 1e-5f;
-		}
-
-		public static bool operator !=(Vector2 a, Vector2 b)
-		{
-			return !(a == b);
-		}
 
 		/// <summary>
 		/// Drops z.
@@ -115,27 +96,6 @@ namespace UnityEngine
 		public static implicit operator Vector3(Vector2 v)
 		{
 			return new Vector3(v.x, v.y, 0f);
-		}
-
-		public override bool Equals(object other)
-		{
-			if (!(other is Vector2))
-				return false;
-			Vector2 v = (Vector2)other;
-			return x.Equals(v.x) && y.Equals(v.y);
-		}
-
-		public override int GetHashCode()
-		{
-			return x.GetHashCode() ^ (y.GetHashCode() << 2);
-		}
-
-		/// <summary>
-		/// "(1.0, 2.0)": one decimal.
-		/// </summary>
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
 		}
 
 		#endregion

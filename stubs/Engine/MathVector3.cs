@@ -20,50 +20,15 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public Vector3(float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = 0f;
-		}
-
 		#region Public.
 
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
 		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
-
-		/// <summary>
-		/// Components by index: 0 = x, 1 = y, 2 = z.
-		/// </summary>
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-				}
-			}
-		}
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
@@ -182,11 +147,6 @@ namespace UnityEngine
 			return SmoothDamp(current, target, ref currentVelocity, smoothTime, Mathf.Infinity, Time.deltaTime);
 		}
 
-		public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed)
-		{
-			return SmoothDamp(current, target, ref currentVelocity, smoothTime, maxSpeed, Time.deltaTime);
-		}
-
 		/// <summary>
 		/// Moves current towards target like a critically damped spring that takes about smoothTime
 		/// to get there, carrying currentVelocity between calls; never overshoots the target.
@@ -235,14 +195,6 @@ namespace UnityEngine
 			return direction - normal * (2f * Dot(normal, direction));
 		}
 
-		/// <summary>
-		/// Component by component product.
-		/// </summary>
-		public static Vector3 Scale(Vector3 a, Vector3 b)
-		{
-			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-		}
-
 		public static Vector3 ClampMagnitude(Vector3 v, float maxLength)
 		{
 			float sqr = v.sqrMagnitude;
@@ -255,7 +207,6 @@ namespace UnityEngine
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
 		/// <summary>

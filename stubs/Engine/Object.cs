@@ -16,11 +16,6 @@ namespace UnityEngine
 			set { _name = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return _id;
-		}
-
 		public override bool Equals(object other)
 		{
 			if (other != null && !(other is Object))
@@ -118,11 +113,6 @@ namespace UnityEngine
 		{
 			List<Object> all = Lifecycle.FindAll(type);
 			return all.Count > 0 ? all[0] : null;
-		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			return (T)FindObjectOfType(typeof(T));
 		}
 		#endregion
 

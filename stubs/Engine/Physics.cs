@@ -15,11 +15,6 @@ namespace UnityEngine
 			return Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity);
 		}
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-		{
-			return Raycast(ray.origin, ray.direction, out hitInfo, distance);
-		}
-
 		/// <summary>The nearest hit within distance; a collider the ray starts inside is not hit.</summary>
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)
 		{
@@ -110,11 +105,6 @@ namespace UnityEngine
 		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
-
-		public Transform transform
-		{
-			get { return collider == null ? null : collider.transform; }
-		}
 	}
 
 	/// <summary>A shape rays can hit.</summary>
@@ -129,7 +119,6 @@ namespace UnityEngine
 		public bool isTrigger
 		{
 			get { return _isTrigger; }
-			set { _isTrigger = value; }
 		}
 
 		/// <summary>World-aligned box around the collider.</summary>
@@ -187,18 +176,6 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center
-		{
-			get { return _center; }
-			set { _center = value; }
-		}
-
-		public float radius
-		{
-			get { return _radius; }
-			set { _radius = value; }
-		}
-
 		public override Bounds bounds
 		{
 			get

@@ -14,11 +14,6 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		#region Public.
-		public static int GetInt(string key)
-		{
-			return GetInt(key, 0);
-		}
-
 		public static int GetInt(string key, int defaultValue)
 		{
 			string v = Get(key, "i");
@@ -30,11 +25,6 @@ namespace UnityEngine
 			Set(key, "i", value.ToString(CultureInfo.InvariantCulture));
 		}
 
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
 		public static float GetFloat(string key, float defaultValue)
 		{
 			string v = Get(key, "f");
@@ -44,11 +34,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value)
 		{
 			Set(key, "f", value.ToString("R", CultureInfo.InvariantCulture));
-		}
-
-		public static string GetString(string key)
-		{
-			return GetString(key, "");
 		}
 
 		public static string GetString(string key, string defaultValue)
@@ -72,13 +57,6 @@ namespace UnityEngine
 		{
 			Load();
 			_values.Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Load();
-			_values.Clear();
 			Save();
 		}
 

@@ -17,34 +17,12 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public int width
-		{
-			get { return _width; }
-			set { _width = value; }
-		}
-
-		public int height
-		{
-			get { return _height; }
-			set { _height = value; }
-		}
-
-		[SerializeField]
-		private int _width = 1;
-		[SerializeField]
-		private int _height = 1;
 	}
 
 	public class Texture2D : Texture
 	{
 		public Texture2D()
 		{
-		}
-
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
 		}
 	}
 
@@ -67,45 +45,14 @@ namespace UnityEngine
 			_textures = new Dictionary<string, Texture>(source._textures);
 		}
 
-		public Shader shader
-		{
-			get { return _shader; }
-			set { _shader = value; }
-		}
-
-		public Color color
-		{
-			get { return GetColor("_Color"); }
-			set { SetColor("_Color", value); }
-		}
-
-		public Texture mainTexture
-		{
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
-		}
-
 		public void SetColor(string propertyName, Color color)
 		{
 			_colors[propertyName] = color;
 		}
 
-		/// <summary>White when never set.</summary>
-		public Color GetColor(string propertyName)
-		{
-			Color c;
-			return _colors.TryGetValue(propertyName, out c) ? c : Color.white;
-		}
-
 		public void SetFloat(string propertyName, float value)
 		{
 			_floats[propertyName] = value;
-		}
-
-		public float GetFloat(string propertyName)
-		{
-			float f;
-			return _floats.TryGetValue(propertyName, out f) ? f : 0f;
 		}
 
 		public void SetTexture(string propertyName, Texture texture)
@@ -117,12 +64,6 @@ namespace UnityEngine
 		{
 			Texture t;
 			return _textures.TryGetValue(propertyName, out t) ? t : null;
-		}
-
-		/// <summary>The stand-in shader has every property.</summary>
-		public bool HasProperty(string propertyName)
-		{
-			return true;
 		}
 		#endregion
 
@@ -226,7 +167,6 @@ namespace UnityEngine
 		public Mesh sharedMesh
 		{
 			get { return _sharedMesh; }
-			set { _sharedMesh = value; }
 		}
 
 		public Mesh mesh
@@ -247,16 +187,8 @@ namespace UnityEngine
 			set { _text = value; }
 		}
 
-		public Color color
-		{
-			get { return _color; }
-			set { _color = value; }
-		}
-
 		[SerializeField]
 		private string _text = "";
-		[SerializeField]
-		private Color _color = Color.white;
 	}
 
 	/// <summary>Keeps whether it plays and emits.</summary>
@@ -323,7 +255,7 @@ namespace UnityEngine
 
 	public class GUIStyle
 	{
-		public GUIStyleState normal { get; set; } = new GUIStyleState();
+		public GUIStyleState normal { get; } = new GUIStyleState();
 		public int fontSize { get; set; }
 	}
 

@@ -31,11 +31,6 @@ namespace UnityEngine
 			get { return _smoothDeltaTime; }
 		}
 
-		public static float realtimeSinceStartup
-		{
-			get { return _realtime; }
-		}
-
 		public static int frameCount
 		{
 			get { return _frameCount; }
@@ -44,7 +39,6 @@ namespace UnityEngine
 		public static float timeScale
 		{
 			get { return _timeScale; }
-			set { _timeScale = value; }
 		}
 		#endregion
 
@@ -53,7 +47,6 @@ namespace UnityEngine
 		private static float _deltaTime;
 		private static float _unscaledDeltaTime;
 		private static float _smoothDeltaTime;
-		private static float _realtime;
 		private static int _frameCount;
 		private static float _timeScale = 1f;
 
@@ -62,7 +55,6 @@ namespace UnityEngine
 			_unscaledDeltaTime = dt;
 			_deltaTime = dt * _timeScale;
 			_time += _deltaTime;
-			_realtime += dt;
 			_smoothDeltaTime = _frameCount == 0 ? _deltaTime : _smoothDeltaTime + (_deltaTime - _smoothDeltaTime) * 0.2f;
 			_frameCount++;
 		}
@@ -73,7 +65,6 @@ namespace UnityEngine
 			_deltaTime = 0f;
 			_unscaledDeltaTime = 0f;
 			_smoothDeltaTime = 0f;
-			_realtime = 0f;
 			_frameCount = 0;
 			_timeScale = 1f;
 		}
@@ -117,11 +108,6 @@ namespace UnityEngine
 			get { return _touches.Length; }
 		}
 
-		public static Touch GetTouch(int index)
-		{
-			return _touches[index];
-		}
-
 		public static string[] GetJoystickNames()
 		{
 			return (string[])_joysticks.Clone();
@@ -135,11 +121,6 @@ namespace UnityEngine
 			}
 			float v;
 			return _axes.TryGetValue(axisName, out v) ? v : 0f;
-		}
-
-		public static float GetAxis(string axisName)
-		{
-			return GetAxisRaw(axisName);
 		}
 
 		public static bool GetButton(string buttonName)

@@ -61,17 +61,6 @@ namespace UnityEngine
 		public Vector3 forward
 		{
 			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation(value); }
-		}
-
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
 		}
 
 		/// <summary>Setting keeps the world position, rotation and (as far as it can) scale.</summary>
@@ -197,11 +186,6 @@ namespace UnityEngine
 			_localRotation = _localRotation * Quaternion.Euler(eulerAngles);
 		}
 
-		public void Rotate(float xAngle, float yAngle, float zAngle)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle));
-		}
-
 		/// <summary>Rotates about a local axis.</summary>
 		public void Rotate(Vector3 axis, float angle)
 		{
@@ -216,16 +200,6 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint(Vector3 point)
 		{
 			return Div(Quaternion.Inverse(rotation) * (point - position), lossyScale);
-		}
-
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
 		}
 		#endregion
 
