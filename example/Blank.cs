@@ -37,15 +37,13 @@ public static class Blank
 	}
 
 	/// <summary>
-	/// Child with a TextMesh and its renderer.
+	/// Child with an empty TextMesh and its renderer.
 	/// </summary>
-	public static TextMesh Text(string name, Transform parent, string text = "", float x = 0, float z = 0)
+	public static TextMesh Text(string name, Transform parent, float x = 0, float z = 0)
 	{
 		GameObject go = Object(name, parent, x, 0, z);
 		go.AddComponent<MeshRenderer>();
-		TextMesh t = go.AddComponent<TextMesh>();
-		t.text = text;
-		return t;
+		return go.AddComponent<TextMesh>();
 	}
 
 	public static BoxCollider Collider(GameObject go, float sx = 1, float sy = 1, float sz = 1)

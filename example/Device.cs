@@ -129,8 +129,6 @@ public static class Device
 			s.Append(InView(cam));
 		}
 
-		if (EngineHost.quitRequested)
-			s.AppendLine("quit requested");
 		if (AndroidNative.lastMessage != null)
 			s.AppendLine("message: " + AndroidNative.lastMessage);
 		if (EngineHost.lastOpenedURL != null)
@@ -152,8 +150,6 @@ public static class Device
 		GamepadAxisControl axis;
 		switch (a[0].ToLowerInvariant())
 		{
-			case "quit":
-				return;
 			case "show":
 				Console.Write(Show());
 				return;
@@ -307,19 +303,12 @@ public static class Device
 	}
 
 	/// <summary>
-	/// The popup camera: Scenes.GuiCamera's, else an enabled one looking straight down.
+	/// The popup camera (Scenes.GuiCamera's); null in the scenes that have none.
 	/// </summary>
 	private static Camera FindGuiCamera()
 	{
 		GameObject named = GameObject.Find("GUICamera");
-		if (named != null)
-			return named.camera;
-		foreach (Camera cam in UnityEngine.Object.FindObjectsOfType<Camera>())
-		{
-			if (cam.enabled && cam.transform.forward.y < -0.9f)
-				return cam;
-		}
-		return null;
+		return named != null ? named.camera : null;
 	}
 
 	private static string Texts(TextMesh[] texts)
@@ -373,6 +362,9 @@ public static class Device
 			LevelObject levelObject = go.GetComponentInParent<LevelObject>();
 			if (levelObject != null)
 				what += " " + levelObject.objectState;
+			SelectionProxy selector = go.GetComponentInChildren<SelectionProxy>();
+			if (selector != null && selector.isSelected)
+				what += " <selected>";
 			if (level != null)
 				what = "level " + (go.GetComponentInParent<MainMenuWorldItem>().number + 1) + "-" + go.name.Replace("LevelItem_", "") + " " + level.levelState + " stars " + level.GetStarsCount() + (MainMenuLevelItem.selector != null && MainMenuLevelItem.selector.activeInHierarchy && MainMenuLevelItem.selector.transform.position == go.transform.position ? " <selected>" : "");
 			s.AppendLine("  " + what + Screen2(cam, go.transform.position));

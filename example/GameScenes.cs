@@ -69,7 +69,7 @@ public static class GameScenes
 		gui.fireflyButton = firefly.gameObject;
 		gui.fireflyButtonCollider = firefly.collider;
 		gui.fireflyIcon = Blank.Object("FireflyIcon", guiGo.transform, 560f, 0f, -300f);
-		gui.fireflyEnergy = Blank.Text("FireflyEnergy", guiGo.transform, "", 560f, -250f);
+		gui.fireflyEnergy = Blank.Text("FireflyEnergy", guiGo.transform, 560f, -250f);
 		// The reminder plays only when GameManager finds the player idle.
 		gui.fireflyReminder = Blank.Object("FireflyReminder", guiGo.transform, 560f, 0f, -300f).AddComponent<ParticleSystem>();
 		gui.fireflyReminder.playOnAwake = false;
@@ -80,7 +80,7 @@ public static class GameScenes
 		GameObject fade = Blank.Object("Fade", managerGo.transform);
 		fade.transform.localScale = new Vector3(1400f, 1f, 800f);
 		manager.fadeRenderer = Blank.Renderer(fade);
-		manager.levelTitle = Blank.Text("LevelTitle", managerGo.transform, "", 0f, 300f);
+		manager.levelTitle = Blank.Text("LevelTitle", managerGo.transform, 0f, 300f);
 
 		Blank.Object("LevelDummyHolder").AddComponent<LevelDummyHolder>();
 		Blank.Object("SolutionManager").AddComponent<SolutionManager>();
@@ -191,8 +191,7 @@ public static class GameScenes
 	/// </summary>
 	private static AnimationProxy Model(Transform parent, params object[] clips)
 	{
-		GameObject model = Blank.Object("Model", parent);
-		Blank.Renderer(model);
+		GameObject model = Scenes.Model("Model", parent);
 		Blank.Clips(model, clips);
 		return model.AddComponent<AnimationProxy>();
 	}
@@ -221,8 +220,7 @@ public static class GameScenes
 		firefly.ghostPlane = Blank.Object("GhostPlane", go.transform).transform;
 		firefly.selectionParticles = Blank.Object("SelectionParticles", go.transform).AddComponent<ParticleSystem>();
 		firefly.diedParticles = Blank.Object("DiedParticles", go.transform).AddComponent<ParticleSystem>();
-		firefly.modelGo = Blank.Object("Model", go.transform);
-		Blank.Renderer(firefly.modelGo);
+		firefly.modelGo = Scenes.Model("Model", go.transform);
 		firefly.energyLabel = Blank.Text("EnergyLabel", go.transform);
 		firefly.energyLabel.gameObject.SetActive(false);
 		return go;

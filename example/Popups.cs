@@ -38,8 +38,6 @@ public static class Popups
 		Reg(PopupTypes.RATE, Rate);
 		Reg(PopupTypes.COMPLETE, Complete);
 		Reg(PopupTypes.COMPLETE_GAME, CompleteGame);
-		Reg(PopupTypes.REWARD_FLIES, RewardFlies);
-		Reg(PopupTypes.LOADING, Loading);
 
 		// The code sets their target to the popup that adds them.
 		// The code places both Google Play buttons at one point; their faces sit either side of it.
@@ -75,11 +73,11 @@ public static class Popups
 	}
 
 	/// <summary>
-	/// A button under PopupRoot (or under parent) aimed at the popup; back: pressed by BUTTON_RIGHT.
+	/// A button under PopupRoot aimed at the popup; back: pressed by BUTTON_RIGHT.
 	/// </summary>
-	private static T Btn<T>(PopupBase p, string name, string handler, float x, float z, bool def = false, bool back = false, Transform parent = null) where T : PelnevikButton
+	private static T Btn<T>(PopupBase p, string name, string handler, float x, float z, bool def = false, bool back = false) where T : PelnevikButton
 	{
-		T b = Blank.Button<T>(name, parent != null ? parent : Content(p), p.gameObject, handler, x, z);
+		T b = Blank.Button<T>(name, Content(p), p.gameObject, handler, x, z);
 		b.selectedByGamepadBtDefault = def;
 		if (back)
 			b.gamepadControl = GamepadButtonControl.BUTTON_RIGHT;
@@ -94,19 +92,19 @@ public static class Popups
 	/// <summary>
 	/// A CheckButton with its check mark and a TextMesh label; its own bodies stand in for the on/off backs.
 	/// </summary>
-	private static CheckButton Check(PopupBase p, string name, string handler, float x, float z, bool def = false)
+	private static CheckButton Check(PopupBase p, string name, string handler, float x, float z, bool def)
 	{
 		CheckButton b = Btn<CheckButton>(p, name, handler, x, z, def);
 		b.backButtonOn = b.transform.Find("button_body_ON").gameObject;
 		b.backButtonOff = b.transform.Find("button_body").gameObject;
-		b.checkBox = Mark("check", b.transform);
+		b.checkBox = Scenes.Model("check", b.transform);
 		Label(b);
 		return b;
 	}
 
 	private static TextMesh Txt(PopupBase p, string name, float x, float z)
 	{
-		return Blank.Text(name, Content(p), "", x, z);
+		return Blank.Text(name, Content(p), x, z);
 	}
 
 	private static TextMesh Label(PelnevikButton b)
@@ -115,22 +113,12 @@ public static class Popups
 	}
 
 	/// <summary>
-	/// A plain object with a renderer (icons, wheels, markers).
-	/// </summary>
-	private static GameObject Mark(string name, Transform parent, float x = 0, float z = 0)
-	{
-		GameObject go = Blank.Object(name, parent, x, 0, z);
-		Blank.Renderer(go);
-		return go;
-	}
-
-	/// <summary>
 	/// The hidden "achievement_icon" (earned, its renderer returned) and "achievement_icon_?" children.
 	/// </summary>
 	private static MeshRenderer Icons(Transform parent)
 	{
-		Mark("achievement_icon_?", parent).SetActive(false);
-		GameObject icon = Mark("achievement_icon", parent);
+		Scenes.Model("achievement_icon_?", parent).SetActive(false);
+		GameObject icon = Scenes.Model("achievement_icon", parent);
 		icon.SetActive(false);
 		return icon.GetComponent<MeshRenderer>();
 	}
@@ -184,7 +172,7 @@ public static class Popups
 		CreditsPopup p = Popup<CreditsPopup>("CREDITS");
 		GameObject roll = Blank.Object("roll", Content(p));
 		roll.AddComponent<GuiScroll>().endGag = Blank.Object("end", roll.transform, 0, 0, -300).transform;
-		p.ver = Blank.Text("ver", roll.transform, "", 0, 100);
+		p.ver = Blank.Text("ver", roll.transform, 0, 100);
 		Btn(p, "back", "OnBack", 0, -150, def: true, back: true);
 		return p.gameObject;
 	}
@@ -215,7 +203,7 @@ public static class Popups
 		{
 			PelnevikButton b = Btn(p, "product" + (i + 1), "OnProduct" + (i + 1), i * 100 - 150, 0, def: i == 0);
 			p.prices[i] = Label(b);
-			p.loadingWheels[i] = Mark("loading_wheel", b.transform);
+			p.loadingWheels[i] = Scenes.Model("loading_wheel", b.transform);
 		}
 		Btn(p, "back", "OnBack", 0, -100, back: true);
 		return p.gameObject;
@@ -255,7 +243,7 @@ public static class Popups
 	private static GameObject LoadingWheel()
 	{
 		LoadingWheelPopup p = Popup<LoadingWheelPopup>("LOADING_WHEEL");
-		Mark("wheel", Content(p));
+		Scenes.Model("wheel", Content(p));
 		return p.gameObject;
 	}
 
@@ -333,11 +321,11 @@ public static class Popups
 	{
 		SettingsPopup p = Popup<SettingsPopup>("SETTINGS");
 		PelnevikButton sound = Btn(p, "sound", "OnSound", -100, 100, def: true);
-		p.soundButtonOn = Mark("sound_on", sound.transform);
-		p.soundButtonOff = Mark("sound_off", sound.transform);
+		p.soundButtonOn = Scenes.Model("sound_on", sound.transform);
+		p.soundButtonOff = Scenes.Model("sound_off", sound.transform);
 		PelnevikButton music = Btn(p, "music", "OnMusic", 100, 100);
-		p.musicButtonOn = Mark("music_on", music.transform);
-		p.musicButtonOff = Mark("music_off", music.transform);
+		p.musicButtonOn = Scenes.Model("music_on", music.transform);
+		p.musicButtonOff = Scenes.Model("music_off", music.transform);
 		Btn(p, "language", "OnLanguage", -100, 50);
 		Btn(p, "achievments", "OnAchievments", 100, 50);
 		Btn(p, "credits", "OnCredits", -100, -50);
@@ -358,9 +346,9 @@ public static class Popups
 		p.titleText = new TextMesh[6];
 		for (int i = 0; i < p.titleText.Length; i++)
 			p.titleText[i] = Txt(p, "line" + (i + 1), 0, 150 - i * 30);
-		p.star1 = Mark("star1", Content(p)).transform;
+		p.star1 = Scenes.Model("star1", Content(p)).transform;
 		p.starsText = Txt(p, "stars", 0, -30);
-		p.star2 = Mark("star2", p.starsText.transform).transform;
+		p.star2 = Scenes.Model("star2", p.starsText.transform).transform;
 		p.buttonText = Label(Btn(p, "BuyButton", "OnPurchase", 100, -100));
 		Btn(p, "close", "OnClose", -100, -100, def: true, back: true);
 		return p.gameObject;
@@ -378,7 +366,7 @@ public static class Popups
 		p.secondRow = Txt(p, "second", 0, 50);
 		p.textRecord = Txt(p, "record", 0, 0);
 		p.textRecordBack = Txt(p, "record_back", 0, 0);
-		p.rewardLine = Mark("reward_line", Content(p), 0, 75);
+		p.rewardLine = Scenes.Model("reward_line", Content(p), 0, 75);
 		p.rewardLine.SetActive(false);
 		GameObject model = Blank.Object("stars_model", Content(p), 0, 0, 150);
 		p.animModel = Blank.Clips(model, "born", 1f, "0", 0.5f, "1", 0.5f, "2", 0.5f);
@@ -422,22 +410,6 @@ public static class Popups
 		return p.gameObject;
 	}
 
-	private static GameObject RewardFlies()
-	{
-		RewardFliesPopup p = Popup<RewardFliesPopup>("REWARD_FLIES");
-		p.title = Txt(p, "title", 0, 100);
-		p.message = Txt(p, "message", 0, 50);
-		Btn(p, "ok", "OnOK", 0, -50, def: true, back: true);
-		return p.gameObject;
-	}
-
-	private static GameObject Loading()
-	{
-		LoadingPopup p = Popup<LoadingPopup>("LOADING");
-		p.animModel = Blank.Clips(Mark("progress", Content(p)), "Progress", 1f);
-		return p.gameObject;
-	}
-
 	/// <summary>
 	/// A button the code instantiates turned by (270, 180, 0): its local x and y lie in the popups' x/z plane.
 	/// </summary>
@@ -469,8 +441,8 @@ public static class Popups
 	{
 		GameObject go = Blank.Object("AchievementBubble");
 		AchievmentsGUI gui = go.AddComponent<AchievmentsGUI>();
-		gui.bubleMesh = Mark("bubble", go.transform).GetComponent<MeshFilter>();
-		gui.material = Mark("icon", go.transform).GetComponent<MeshRenderer>().sharedMaterial;
+		gui.bubleMesh = Scenes.Model("bubble", go.transform).GetComponent<MeshFilter>();
+		gui.material = Scenes.Model("icon", go.transform).GetComponent<MeshRenderer>().sharedMaterial;
 		gui.title = Blank.Text("title", go.transform);
 		return go;
 	}

@@ -86,7 +86,7 @@ public static class Scenes
 		Preloader p = Blank.Object("Preloader").AddComponent<Preloader>();
 		p.logoRenderer = Blank.Renderer(Blank.Object("Logo", cam.transform, 0, 0, 5));
 		p.fadeRenderer = Blank.Renderer(Blank.Object("Fade", cam.transform, 0, 0, 1));
-		p.loadingPlane = Model("LoadingPlane", cam.transform, 0, 0, 4);
+		p.loadingPlane = Model("LoadingPlane", cam.transform, 0, 4);
 		p.loadingText = Blank.Text("LoadingText", p.loadingPlane.transform);
 		p.loadingPlane.SetActive(false);
 	}
@@ -115,7 +115,7 @@ public static class Scenes
 		cs.fadeRenderer = Blank.Renderer(Blank.Object("Fade", cam.transform, 0, 0, 1));
 		cs.farFadeRenderer = Blank.Renderer(Blank.Object("FarFade", null, 0, 0, -5000));
 		cs.levelItemPrefab = (GameObject)Resources.Load("Prefabs/CSOpenLevelItem");
-		cs.tutor = Model("Tutor", cam.transform, 0, -3, 10);
+		cs.tutor = Model("Tutor", cam.transform, -3, 10);
 		cs.tutor.SetActive(false);
 	}
 
@@ -177,7 +177,7 @@ public static class Scenes
 				Blank.Object(root.name + "_S0" + s, root, 30 - 15 * s, 22, 0);
 		}
 
-		world.mainSun = Model("Sun", model, 0, 250, -300);
+		world.mainSun = Model("Sun", model, 250, -300);
 		world.qHelper = Blank.Object("Quality", model).AddComponent<QualityHelper>();
 		// The preset is named after the prefab folder (MenuLow or MenuNorm), so the quality in use shows.
 		world.qHelper.enabledPreset = Blank.Object(folder.Replace("Prefabs/", "").TrimEnd('/'), world.qHelper.transform).transform;
@@ -239,11 +239,11 @@ public static class Scenes
 
 	#region Helpers.
 	/// <summary>
-	/// An object with a renderer.
+	/// An object with a renderer (models, icons, markers).
 	/// </summary>
-	private static GameObject Model(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)
+	public static GameObject Model(string name, Transform parent = null, float y = 0, float z = 0)
 	{
-		GameObject go = Blank.Object(name, parent, x, y, z);
+		GameObject go = Blank.Object(name, parent, 0, y, z);
 		Blank.Renderer(go);
 		return go;
 	}
@@ -255,7 +255,7 @@ public static class Scenes
 	{
 		GameObject go = Blank.Object(name);
 		for (int i = 0; i < keys.Length; i++)
-			Blank.Text(keys[i], go.transform, "", 6 * i - 6, 0);
+			Blank.Text(keys[i], go.transform, 6 * i - 6);
 		go.AddComponent<HintScript>();
 		return go;
 	}

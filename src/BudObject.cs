@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The goal of a level: once the beam has activated it, a touch (BUTTON_DOWN through GameManager,
 /// or a tap on its STATIC_USABLE ControlProxy, whose touch collider opens on activation)

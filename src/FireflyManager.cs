@@ -41,9 +41,11 @@ public class FireflyManager : NonScriptableSingleton<FireflyManager>
 		RaiseUpdateEnergy();
 	}
 
+	/// <summary>
+	/// Time the firefly was held; nothing reads it.
+	/// </summary>
 	public static void IncreaseUseTime(float time)
 	{
-		instance._useTime += time;
 	}
 	#endregion
 
@@ -51,7 +53,6 @@ public class FireflyManager : NonScriptableSingleton<FireflyManager>
 	private const int DEFAULT_HARVEST = 10;
 
 	private int _energy;
-	private float _useTime;
 
 	private static void RaiseUpdateEnergy()
 	{

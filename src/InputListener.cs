@@ -13,8 +13,8 @@ public abstract class InputListener : CustomBehaviour
 
 	#region Behaviour.
 	// A subclass that declares its own Awake or Start hides these (the engine calls only the most
-	// derived one, see MainMenuLevelItem.Awake), so InputManager also calls EnsureInit before it
-	// first uses a listener.
+	// derived one, see MainMenuLevelItem.Awake), so the first touch or gamepad selection also calls
+	// EnsureInit.
 	private void Awake()
 	{
 		EnsureInit();
@@ -33,7 +33,7 @@ public abstract class InputListener : CustomBehaviour
 	/// <summary>
 	/// Runs Init the first time only.
 	/// </summary>
-	internal void EnsureInit()
+	private void EnsureInit()
 	{
 		if (!_isInited)
 		{

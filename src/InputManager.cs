@@ -239,13 +239,11 @@ public class InputManager : SingleScript<InputManager>
 	{
 		_isTouching = true;
 		_isGameTouch = !NonScriptableSingleton<PopupManager>.instance.isPopup;
-		_isOnScroll = false;
 		_beganPosition = t.position;
 		_hasMoved = false;
 		_wasStat = false;
 		_guiMoved = false;
 		_touchedListener = null;
-		_pressedButton = null;
 
 		_isOnScroll = GuiAt<GuiScroll>(t.position) != null;
 		_pressedButton = GuiAt<PelnevikButton>(t.position);

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Base of every object placed in a level scene; GameManager finds them to build its selection
 /// lists.

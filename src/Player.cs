@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The source of the level's light. Its ControlProxy (on the same object, added after this
 /// component) steers initialBeam and is available from the start. ControlProxy.Init instantiates

@@ -24,7 +24,5 @@ public enum PopupTypes
 	WIN,
 	RATE,
 	COMPLETE,
-	COMPLETE_GAME,
-	REWARD_FLIES,
-	LOADING
+	COMPLETE_GAME
 }

@@ -15,6 +15,11 @@ public class SelectionProxy : MonoBehaviour
 	#endregion
 
 	#region Public.
+	public bool isSelected
+	{
+		get { return _isSelected; }
+	}
+
 	public void SetUp(ControlType controlType, bool needSelector)
 	{
 		_controlType = controlType;

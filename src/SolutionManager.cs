@@ -1,16 +1,9 @@
-using UnityEngine;
-
 /// <summary>
-/// The solution shown while the firefly is out: made for a level, then shown or hidden.
+/// The solution shown while the firefly is out: made for a level, then shown or hidden. This build
+/// has no solutions to show, so it keeps nothing.
 /// </summary>
 public class SolutionManager : SingleScript<SolutionManager>
 {
-	#region Private.
-	private int _world;
-	private int _level;
-	private bool _isEnabled;
-	#endregion
-
 	#region Behaviour.
 	private void Awake()
 	{
@@ -21,13 +14,10 @@ public class SolutionManager : SingleScript<SolutionManager>
 	#region Public.
 	public void CreateSolution(int world, int level)
 	{
-		_world = world;
-		_level = level;
 	}
 
 	public void Enable(bool value)
 	{
-		_isEnabled = value;
 	}
 	#endregion
 }

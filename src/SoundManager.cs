@@ -46,18 +46,12 @@ public static class SoundManager
 
 	public static void SwitchSounds(bool on)
 	{
-		PlayerPrefs.SetInt(SOUNDS_KEY, on ? 1 : 0);
-		PlayerPrefs.Save();
-		if (!on)
-			Stop(false);
+		Switch(SOUNDS_KEY, false, on);
 	}
 
 	public static void SwitchMusic(bool on)
 	{
-		PlayerPrefs.SetInt(MUSIC_KEY, on ? 1 : 0);
-		PlayerPrefs.Save();
-		if (!on)
-			Stop(true);
+		Switch(MUSIC_KEY, true, on);
 	}
 
 	public static void ClearSounds()
@@ -161,6 +155,17 @@ public static class SoundManager
 		c.source.clip = Resources.Load(folder + name) as AudioClip;
 		c.source.loop = loop;
 		c.source.Play();
+	}
+
+	/// <summary>
+	/// Saves a switch; switched off, what it covers stops.
+	/// </summary>
+	private static void Switch(string key, bool music, bool on)
+	{
+		PlayerPrefs.SetInt(key, on ? 1 : 0);
+		PlayerPrefs.Save();
+		if (!on)
+			Stop(music);
 	}
 
 	private static void Stop(bool music)

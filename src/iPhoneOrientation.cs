@@ -1,13 +1,6 @@
 /// <summary>
-/// Device orientation, kept for the iPhoneInput shim.
+/// Device orientation, kept for the iPhoneInput shim; nothing reads a value of it.
 /// </summary>
 public enum iPhoneOrientation
 {
-	Unknown,
-	Portrait,
-	PortraitUpsideDown,
-	LandscapeLeft,
-	LandscapeRight,
-	FaceUp,
-	FaceDown
 }
