@@ -18,7 +18,7 @@ namespace UnityEngine
 		{
 			if (Object.IsNull(original))
 			{
-				throw new ArgumentException("The Object you want to instantiate is null.");
+				throw new ArgumentException("Instantiate was given null instead of an object to copy.");
 			}
 			if (original is Material)
 			{

@@ -117,7 +117,7 @@ namespace UnityEngine
 		{
 			if (!_axisNames.Contains(axisName))
 			{
-				throw new ArgumentException("Input Axis " + axisName + " is not setup.\n To change the input settings use: Edit -> Project Settings -> Input");
+				throw new ArgumentException("No gamepad axis is named \"" + axisName + "\"; the axes are \"X axis\" to \"10th axis\".");
 			}
 			float v;
 			return _axes.TryGetValue(axisName, out v) ? v : 0f;
@@ -127,7 +127,7 @@ namespace UnityEngine
 		{
 			if (!_buttonNames.Contains(buttonName))
 			{
-				throw new ArgumentException("Input Button " + buttonName + " is not setup.\n To change the input settings use: Edit -> Project Settings -> Input");
+				throw new ArgumentException("No gamepad button is named \"" + buttonName + "\"; the buttons are \"joystick button 0\" to \"joystick button 19\".");
 			}
 			bool v;
 			return _buttons.TryGetValue(buttonName, out v) && v;

@@ -115,7 +115,7 @@ namespace UnityEngine
 		{
 			if (index < 0 || index >= _children.Count)
 			{
-				throw new UnityException("Transform child out of bounds");
+				throw new UnityException("No child at index " + index + ": the transform has " + _children.Count + " children.");
 			}
 			return _children[index];
 		}
