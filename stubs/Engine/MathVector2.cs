@@ -56,11 +56,7 @@ namespace UnityEngine
 		/// </summary>
 		public static float Angle(Vector2 from, Vector2 to)
 		{
-			float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-			if (denominator < 1e-15f)
-				return 0f;
-			float cos = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
-			return (float)Math.Acos(cos) * Mathf.Rad2Deg;
+			return Vector3.Angle(from, to);
 		}
 
 		public static float Distance(Vector2 a, Vector2 b)
