@@ -169,7 +169,8 @@ public static class Device
 				EngineHost.SetInternet(IsOn(a));
 				break;
 			case "gamepad":
-				EngineHost.SetJoystickNames(IsOn(a) ? new string[] { PAD_NAME } : new string[0]);
+				// As on Android, an unplugged pad leaves an empty name in the list.
+				EngineHost.SetJoystickNames(IsOn(a) ? new string[] { PAD_NAME } : new string[] { "" });
 				break;
 			default:
 				if (Enum.TryParse(a[0], true, out button))

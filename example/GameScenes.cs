@@ -84,7 +84,8 @@ public static class GameScenes
 
 		Blank.Object("LevelDummyHolder").AddComponent<LevelDummyHolder>();
 		Blank.Object("SolutionManager").AddComponent<SolutionManager>();
-		FireflySpawner spawner = Blank.Object("FireflySpawner", null, 0f, GUI_HEIGHT, 0f).AddComponent<FireflySpawner>();
+		// At the firefly button's point: harvested energy flies there.
+		FireflySpawner spawner = Blank.Object("FireflySpawner", null, 560f, GUI_HEIGHT, -300f).AddComponent<FireflySpawner>();
 		spawner.fireflyPrefab = (Resources.Load(FIREFLY) as GameObject).GetComponent<FireflyController>();
 	}
 

@@ -31,7 +31,9 @@ public class AchievmentsPopup : PopupBase
 		// _removed keeps CloseGUI from removing it twice.
 		Singleton<GooglePlayManager>.instance.removeEventListener("achievement_updated", Recreate);		
 		_removed = true;
-		// Instantiates a new set of tiles without destroying the earlier ones.
+		// Destroys the earlier tiles, then instantiates a new set.
+		foreach(AchievmentButton tile in parent.GetComponentsInChildren<AchievmentButton>())
+			Destroy(tile.gameObject);
 		Configure();
 	}
 	

@@ -106,7 +106,7 @@ protected bool				_isSelected;
 			// The starting local Euler angles are the zero point that upLimits and downLimits are
 			// measured from.
 			_initialRot = rotateTarget.localRotation.eulerAngles;
-			_currentRot = _initialRot.y;
+			_currentRot = 0f;
 			_initialRotTargetDir = rotateTarget.forward;
 		}
 		else if (controlCaps == ControlType.MOVING)
@@ -353,7 +353,7 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 		Vector3 initialDirection = _controlable is Player ? Player.instance.initialBeam.direction : _controlable is PortalObject ||_controlable is HoarderObject || _controlable is SpotlightObject || _controlable is ConstructionObject ? rotateTarget.transform.forward : rotateTarget.transform.forward * -1f;
 		float rate = direction.magnitude < 1 ? direction.magnitude : 1;
 
-		Vector3 newDirection = Vector3.RotateTowards( initialDirection, direction.normalized,
+		Vector3 newDirection = Vector3.RotateTowards( initialDirection, new Vector3( direction.x, 0f, direction.y ).normalized,
 		                                             Mathf.Deg2Rad * TURN_RATE_MAX * Mathf.Pow(rate, 3) * Time.deltaTime, 1f );
 		newDirection = Vector3.SmoothDamp (initialDirection, newDirection, ref _rotationVelosity, 0.1f);
 

@@ -38,8 +38,10 @@ public class GameGUI : SingleScript<GameGUI>
 
     public void SetFireflySpawner(FireflySpawner spawner)
     {
-        // Aligns the spawner with the button in x and z, keeping its own height.
-        spawner.transform.position = new Vector3(fireflyButton.transform.position.x, spawner.transform.position.y, fireflyButton.transform.position.z);
+        // Aligns the spawner with the button in x and z, keeping its own height; Awake has
+        // destroyed the button, and then the spawner stays where it is.
+        if (fireflyButton != null)
+            spawner.transform.position = new Vector3(fireflyButton.transform.position.x, spawner.transform.position.y, fireflyButton.transform.position.z);
         _spawner = spawner;
         // When disabled no energy listener is added, so the label stays empty.
         if (!_fireflyDisabled)

@@ -148,8 +148,9 @@ public class GamepadController : SingleScript<GamepadController>
     private void CheckGamepadConnection()
     {
         List<string> deviceNames = new List<string>(Input.GetJoystickNames());
-        // Any entry in the joystick name list counts as connected, even one that is an empty name.
-        bool connected = deviceNames.Count > 0;
+        // An unplugged pad can leave an empty name in the list, so only a named entry counts as
+        // connected.
+        bool connected = deviceNames.Exists(deviceName => !string.IsNullOrEmpty(deviceName));
 
         // The true event fires only on the change to connected; the false event fires on every
         // 2-second poll while disconnected.

@@ -65,6 +65,15 @@ public class InputTests : Fresh
 	}
 
 	[Fact]
+	public void AnUnpluggedPadIsSeenAtTheNextCheck()
+	{
+		StartOnMenu();
+		Assert.True(GamepadController.isGamepadConnected);
+		Run("gamepad off", "wait 2.5");
+		Assert.False(GamepadController.isGamepadConnected);
+	}
+
+	[Fact]
 	public void ATapPressesAPopupButtonOrLaunchesALevelButADragOnlyMovesTheMap()
 	{
 		StartOnMenu();

@@ -73,6 +73,15 @@ public class LevelTests : Fresh
 	}
 
 	[Fact]
+	public void TheRotationLimitsOfATouchCountFromTheObjectsStartingYaw()
+	{
+		Launch();
+		// The player starts facing left (yaw 270): a drag along its beam turns it by nothing.
+		Run("drag 640 120 520 120 0.3", "wait 1");
+		Assert.InRange(Vector3.Angle(Vector3.left, Player.instance.transform.forward), 0f, 1f);
+	}
+
+	[Fact]
 	public void TheWinPopupCountsTheScoreSavesTheLevelAndNextPlaysTheFollowingOne()
 	{
 		Launch();

@@ -70,6 +70,11 @@ public class PopupTests : Fresh
 
 		Run(toGooglePlay);
 		Assert.Equal("achievements", GooglePlayManager.lastShownUI);
+
+		// Google Play reports an update: the list is made again in place of the old tiles.
+		Singleton<GooglePlayManager>.instance.dispatch("achievement_updated");
+		Run("wait 1");
+		Assert.Equal(SingleScript<AchievementsManager>.instance.allAchievments.Length, Object.FindObjectsOfType<AchievmentButton>().Length);
 	}
 
 	[Fact]
