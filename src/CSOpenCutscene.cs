@@ -102,6 +102,7 @@ public class CSOpenCutscene : SingleScript<CSOpenCutscene>
 	private void OnMouseUp()
 	{
 		InputManager.instance.SetEnable(false);
+		GamepadController.GamePadButtonsInput_Event -= GamepadButtonsHandler;
 		boxCollider.enabled = false;
 		StopAllCoroutines();
 		tutor.SetActive(false);

@@ -132,6 +132,11 @@ public class CameraController : SingleScript<CameraController>
         StartCoroutine(FadeUp());
     }
 
+    void OnDestroy()
+    {
+        GamepadController.GamePadAxisInput_Event -= GamepadAxisHandler;
+    }
+
     #region Tuches
 
     void TouchBeganHandler(iPhoneTouch tyc, RaycastHit hit)
@@ -1065,14 +1070,15 @@ public class CameraController : SingleScript<CameraController>
     {
         // Speed scales with the distance to the world the drag started from and is recomputed
         // every frame, so the camera eases out. For example, 30 units off gives 120 units per
-        // second. The loop ends as soon as x is back within the world range, not on the world
+        // second, and never less than one unit a second, so it gets back even to the first or last
+        // world. The loop ends as soon as x is back within the world range, not on the world
         // point itself.
         float factor = (_oldWorldPos - transform.position.x)*WORLD_BACK_SCROLL_SPEED;
 
         while (transform.position.x > 0 || transform.position.x < MainMenuManager.instance.lastWorld.remoteness.x)
         {
             transform.position += new Vector3(factor*Time.deltaTime, 0, 0);
-            factor = (_oldWorldPos - transform.position.x)*WORLD_BACK_SCROLL_SPEED;   
+            factor = (_oldWorldPos - transform.position.x)*WORLD_BACK_SCROLL_SPEED + Mathf.Sign(_oldWorldPos - transform.position.x);   
             
             yield return null;
         }

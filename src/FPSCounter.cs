@@ -103,7 +103,7 @@ public class FPSCounter : MonoBehaviour
             {
                 moreBetter /= 2;
             }
-            else
+            else if (memorySize <= 64)
             {
                 moreBetter /= 4;
             }

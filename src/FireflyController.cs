@@ -250,14 +250,15 @@ public class FireflyController : InputListener
 			}
 
 			GameGUI.instance.fireflyButtonCollider.enabled = false;
-
-			UpdateEnergyState();
 			
 			_isTouched = isReallyTouched;
 
 			SoundManager.PlaySound("FFSelect");
 			SoundManager.PlaySound(this, "FFMove", true);
 			SoundManager.PlaySound(this, "EnTick", true);
+
+			// Last, so a firefly that it disables at zero energy stays untouched and silent.
+			UpdateEnergyState();
 		}
 	}
 

@@ -211,7 +211,7 @@ public class GuiScroll : CustomBehaviour
         if (transform.position.z < 0f)
         {
             // Speed is proportional to the distance from the border, so the return eases out as it
-            // nears it.
+            // nears it; it never drops below one unit a second, so the border is reached.
             factor = -transform.position.z * BACK_SPEED_FACTOR;
             tr = transform;
         }
@@ -223,7 +223,7 @@ public class GuiScroll : CustomBehaviour
         while (!isInBounds)
         {
             transform.position += new Vector3(0, 0, factor * Time.deltaTime);
-            factor = -tr.position.z * BACK_SPEED_FACTOR;
+            factor = -tr.position.z * BACK_SPEED_FACTOR - Mathf.Sign(tr.position.z);
             yield return null;
         }
     }

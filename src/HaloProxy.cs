@@ -47,7 +47,8 @@ public class HaloProxy : CustomBehaviour
 	
 	private void OnDestroy()
 	{
-		_haloRenderNode.CleanUp();
+		if (_haloRenderNode != null)
+			_haloRenderNode.CleanUp();
 	}
 	
 	public void GlowUp()

@@ -26,6 +26,12 @@ public class MenuGUI : SingleScript<MenuGUI>
     GamepadController.GamePadAxisInput_Event += GamepadAxisHandler;
   }
 
+  void OnDestroy()
+  {
+    GamepadController.GamePadButtonsInput_Event -= GamepadButtonsHandler;
+    GamepadController.GamePadAxisInput_Event -= GamepadAxisHandler;
+  }
+
 	void OnBack()
 	{
 		// In world view, back leaves the map for the main menu popup. Otherwise it zooms out to
