@@ -30,7 +30,9 @@ public class CSCompleteWorld : SingleScript<CSCompleteWorld>
 
 		_worldCompleted = OpenWorld.NONE;
 		InputManager.instance.SetEnable(true);
-		SingleScript<MenuGUI>.instance.Show();
+		// The slide to the next world shows the GUI itself once it arrives.
+		if(nextWorld >= PlayerProfile.WORLDS_AMOUNT)
+			SingleScript<MenuGUI>.instance.Show();
 	}
 	#endregion
 

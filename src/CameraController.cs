@@ -278,9 +278,9 @@ public class CameraController : SingleScript<CameraController>
                         {
                             // Speed is proportional to the remaining distance, so the snap-back
                             // takes about 1 / WORLD_BACK_SCROLL_SPEED = 0.25 s whatever the
-                            // offset.
+                            // offset; at least one unit a second, so a tiny offset is covered too.
                             float factor = Mathf.Abs(transform.position.x - SingleScript<MainMenuManager>.instance.currentWorld.remoteness.x);
-                            StartCoroutine(MoveToWorldPoint(WORLD_BACK_SCROLL_SPEED*factor, false));
+                            StartCoroutine(MoveToWorldPoint(Mathf.Max(WORLD_BACK_SCROLL_SPEED*factor, 1f), false));
                         }
                     }
                 }

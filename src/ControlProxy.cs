@@ -232,6 +232,8 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 			else if ( controlCaps == ControlType.STATIC ) {
 				RotateObject( tyc.position, tyc.prevPosition, isSameTouchAsSelection );
 			}
+			// As after a gamepad move, the beam is traced again from the new pose.
+			SingleScript<LevelDummyHolder>.instance.GenerateNewBeamEvent();
 		}
 	}
 	
@@ -474,6 +476,9 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 					angle *= -1;
 				
 				rotateTarget.Rotate( new Vector3( 0, angle, 0 ) );
+				// The player's beam turns with it, as base_vec above expects.
+				if (_controlable is Player)
+					Player.instance.initialBeam.SetDirection( Quaternion.Euler( 0, angle, 0 ) * base_vec );
 			}
 			
 			applyAngle = true;

@@ -283,6 +283,10 @@ public class PlayerProfile : NonScriptableSingleton<PlayerProfile>
             // The world total is recounted after the level's stars change, so it stays in step
             // with the per-level values.
             _starsForWorlds[world] = DynamicGetStarsFor(world);
+            // The new stars may pass the gate of any world, not only the one after this.
+            for (int w = 0; w < WORLDS_AMOUNT - 1; w++)
+                if (IsWorldFull(w) && !_worldsAvail[w + 1])
+                    SetWorldAvail(w + 1);
         }
 
         // Lower time is better; the loaded default of float.MaxValue lets the first finish always

@@ -73,12 +73,21 @@ public class LevelTests : Fresh
 	}
 
 	[Fact]
-	public void TheRotationLimitsOfATouchCountFromTheObjectsStartingYaw()
+	public void DragsTurnThePlayersBeamOntoTheMirrorAndTheMirrorOntoTheBudAndATapOnItCompletesTheLevel()
 	{
 		Launch();
-		// The player starts facing left (yaw 270): a drag along its beam turns it by nothing.
+		// The player starts facing left (yaw 270): a drag along its beam turns it by nothing, as the
+		// rotation limits count from there.
 		Run("drag 640 120 520 120 0.3", "wait 1");
 		Assert.InRange(Vector3.Angle(Vector3.left, Player.instance.transform.forward), 0f, 1f);
+
+		Run("drag 640 120 640 300 0.5", "wait 1");
+		Assert.Contains("  Mirror ACTIVATED", Device.Show());
+		// The mirror's face follows the finger toward the lower right.
+		Run("drag 640 360 760 240 0.5", "wait 1");
+		Assert.Contains("  Bud ACTIVATED", Device.Show());
+		Run("tap 880 360", "wait 1");
+		Assert.Contains("popup: WinPopup", Device.Show());
 	}
 
 	[Fact]
@@ -184,5 +193,13 @@ public class LevelTests : Fresh
 		Assert.True(PlayerProfile.IsWorldAvailable(1));
 		Assert.Equal(LevelState.OPENED, profile[1][0].levelState);
 		Assert.False(PlayerProfile.IsWorldAvailable(2));
+
+		// World 2 done with 135 stars in all: world 3 needs 140, which replays of world 1 give.
+		for (int i = 0; i < PlayerProfile.LEVEL_PER_WORLD_AMOUNT; i++)
+			profile.CompleteLevel(1, i, i < 20 ? 3 : 1, 30f);
+		Assert.False(PlayerProfile.IsWorldAvailable(2));
+		profile.CompleteLevel(0, 23, 3, 30f);
+		profile.CompleteLevel(0, 24, 3, 30f);
+		Assert.True(PlayerProfile.IsWorldAvailable(2));
 	}
 }

@@ -120,7 +120,10 @@ public class MapTests : Fresh
 		Assert.Contains("popup: CompletePopup \"Dawn Tree\"", shown);
 		Assert.Contains(WORLD_1, shown);
 		Assert.Equal(OpenWorld.MOVE_N_OPEN, CSCompleteWorld.worldCompleted);
-		Run("BUTTON_DOWN", "wait 2");
+		// No arrow while the camera slides: a tap on one would stop the slide half-way.
+		Run("BUTTON_DOWN");
+		Assert.DoesNotContain("PrevButton", Device.Show());
+		Run("wait 2");
 
 		shown = Device.Show();
 		Assert.Contains(WORLD_2, shown);
