@@ -61,10 +61,10 @@ public class CameraController : SingleScript<CameraController>
     float _oldWorldPos;
 
     bool _needFade;
-    float _multiTouchValue;
+    float _pinchDelta;
 
-    float _firstTime = 0f;
-    float _endTime = 0f;
+    float _touchStartTime = 0f;
+    float _touchEndTime = 0f;
     float _curTouchCoef = 0.1f;
 
     bool _isInFadeNow = false;
@@ -92,7 +92,7 @@ public class CameraController : SingleScript<CameraController>
 
     float totalTouchTime
     {
-        get { return _endTime - _firstTime;}
+        get { return _touchEndTime - _touchStartTime;}
     }
 
     /// <summary>
@@ -139,13 +139,13 @@ public class CameraController : SingleScript<CameraController>
 
     #region Tuches
 
-    void TouchBeganHandler(iPhoneTouch tyc, RaycastHit hit)
+    void TouchBeganHandler(iPhoneTouch touch, RaycastHit hit)
     {
         // Moves and ends are ignored after a pinch until the next single touch begins.
         _wasMulti = false;
         if (!_isViewChanging)
         {
-            _firstTime = Time.time;
+            _touchStartTime = Time.time;
             if (!_isInFadeNow)
             {
                 // Running fades are left alone, since stopping all coroutines would cut FadeUp or
@@ -164,7 +164,7 @@ public class CameraController : SingleScript<CameraController>
         }
     }
 
-    void TouchMovedHandler(iPhoneTouch tyc)
+    void TouchMovedHandler(iPhoneTouch touch)
     {
         if (!_isViewChanging && !_wasMulti)
         {
@@ -187,15 +187,15 @@ public class CameraController : SingleScript<CameraController>
                 }
 
                 Vector3 pos = transform.position;
-                transform.position = new Vector3(pos.x + tyc.deltaPosition.x*_curTouchCoef, pos.y, pos.z);
+                transform.position = new Vector3(pos.x + touch.deltaPosition.x*_curTouchCoef, pos.y, pos.z);
 
                 UpdateSkyFadeTouch();
             }
             else        //local view
             {
                 Vector3 pos = transform.position;
-                pos.x += tyc.deltaPosition.x*_xLocalTouchCoef;
-                pos.y -= tyc.deltaPosition.y*_yLocalTouchCoef;
+                pos.x += touch.deltaPosition.x*_xLocalTouchCoef;
+                pos.y -= touch.deltaPosition.y*_yLocalTouchCoef;
 
                 // The step was first computed with the old coefficients. Once the position is
                 // known to be out of bounds, the step is redone from the original position with
@@ -203,23 +203,23 @@ public class CameraController : SingleScript<CameraController>
                 if(ClampTouchFator(pos))
                 {
                     pos = transform.position;
-                    pos.x += tyc.deltaPosition.x*_xLocalTouchCoef;
-                    pos.y -= tyc.deltaPosition.y*_yLocalTouchCoef;
+                    pos.x += touch.deltaPosition.x*_xLocalTouchCoef;
+                    pos.y -= touch.deltaPosition.y*_yLocalTouchCoef;
                 }
                 transform.position = pos;
                 // The drag magnitude in pixels is reused as the glide duration in seconds. It is
                 // capped at SMOOTH_TIME_LIMIT when the touch ends.
-                _smoothMoveTime = tyc.deltaPosition.magnitude;
-                _lastDelta = tyc.deltaPosition;
+                _smoothMoveTime = touch.deltaPosition.magnitude;
+                _lastDelta = touch.deltaPosition;
             }
         }
     }
 
-    void TouchEndedHandler(iPhoneTouch tyc)
+    void TouchEndedHandler(iPhoneTouch touch)
     {
         if (!_isViewChanging && !_wasMulti)
         {
-            _endTime = Time.time;
+            _touchEndTime = Time.time;
             if (_isWorldView) //world view
             {
                 Vector3 dir;
@@ -241,12 +241,12 @@ public class CameraController : SingleScript<CameraController>
                     else
                     {
                         float dist = transform.position.x - _oldWorldPos;
-                        float w_dist = Mathf.Abs(dist);
+                        float absDist = Mathf.Abs(dist);
 
                         // A swipe switches worlds if it covered more than 150 units per second of
                         // touch time (a 0.5 s touch needs more than 75 units) or more than 40% of
                         // the spacing between worlds.
-                        if(w_dist > WORLD_SHIFT_WAY_FACTOR*totalTouchTime || w_dist > approximateWorldDistance*0.4f)
+                        if(absDist > WORLD_SHIFT_WAY_FACTOR*totalTouchTime || absDist > approximateWorldDistance*0.4f)
                         {
                             // Dragging toward larger x selects the lower-numbered world. At index
                             // 0, or at index 4 for the other direction, nothing is started here.
@@ -274,13 +274,13 @@ public class CameraController : SingleScript<CameraController>
                                 AnalyticsManager.LogEventWithArgs("Go to level select menu", arg, false);
                             }
                         }
-                        else if (!Mathf.Approximately(w_dist, 0f))
+                        else if (!Mathf.Approximately(absDist, 0f))
                         {
                             // Speed is proportional to the remaining distance, so the snap-back
                             // takes about 1 / WORLD_BACK_SCROLL_SPEED = 0.25 s whatever the
                             // offset; at least one unit a second, so a tiny offset is covered too.
-                            float factor = Mathf.Abs(transform.position.x - SingleScript<MainMenuManager>.instance.currentWorld.remoteness.x);
-                            StartCoroutine(MoveToWorldPoint(Mathf.Max(WORLD_BACK_SCROLL_SPEED*factor, 1f), false));
+                            float offset = Mathf.Abs(transform.position.x - SingleScript<MainMenuManager>.instance.currentWorld.remoteness.x);
+                            StartCoroutine(MoveToWorldPoint(Mathf.Max(WORLD_BACK_SCROLL_SPEED*offset, 1f), false));
                         }
                     }
                 }
@@ -322,13 +322,13 @@ public class CameraController : SingleScript<CameraController>
     {
         if (!_isViewChanging)
         {
-            float dist1 = Vector2.Distance(t1.prevPosition, t2.prevPosition);
-            float dist2 = Vector2.Distance(t1.position, t2.position);
+            float prevDist = Vector2.Distance(t1.prevPosition, t2.prevPosition);
+            float curDist = Vector2.Distance(t1.position, t2.position);
 
-            _multiTouchValue = dist2 - dist1;
+            _pinchDelta = curDist - prevDist;
 
             // Spreading the fingers gives a positive value and lowers z; smaller z is nearer.
-            float zDest = transform.position.z - _multiTouchValue*_multiTouchZoomCoef;
+            float zDest = transform.position.z - _pinchDelta*_multiTouchZoomCoef;
 
             if (zDest < Z_POS_ZOOM_MAX)
             {
@@ -336,12 +336,12 @@ public class CameraController : SingleScript<CameraController>
                 // zDest is recomputed with it. For example, 10 units past gives 1 / (1 + 1), which
                 // is half.
                 _multiTouchZoomCoef = MULTI_TOUCH_ZOOM_COEF/(1 + (Z_POS_ZOOM_MAX - zDest)*0.1f);
-                zDest = transform.position.z - _multiTouchValue*_multiTouchZoomCoef;
+                zDest = transform.position.z - _pinchDelta*_multiTouchZoomCoef;
             }else
                 if (zDest > Z_POS_REMOTENESS)
             {
                 _multiTouchZoomCoef = MULTI_TOUCH_ZOOM_COEF/(1 + (zDest - Z_POS_REMOTENESS)*0.1f);
-                zDest = transform.position.z - _multiTouchValue*_multiTouchZoomCoef;
+                zDest = transform.position.z - _pinchDelta*_multiTouchZoomCoef;
             }
             else
             {
@@ -369,7 +369,7 @@ public class CameraController : SingleScript<CameraController>
             // exactly on a limit starts nothing.
             if (_isWorldView && transform.position.z < Z_POS_REMOTENESS)
             {
-                if (_multiTouchValue > 0)
+                if (_pinchDelta > 0)
                 {
                     StartCoroutine(ZoomIn(ZOOM_SPEED));
                 }
@@ -384,7 +384,7 @@ public class CameraController : SingleScript<CameraController>
             }
             else if (!_isWorldView && transform.position.z > Z_POS_ZOOM_MAX)
             {
-                if (_multiTouchValue < 0f)
+                if (_pinchDelta < 0f)
                 {
                     StartCoroutine(ZoomOut());
                 }
@@ -408,16 +408,12 @@ public class CameraController : SingleScript<CameraController>
             return;
         }
 
-        Vector2 direction = ctrl.direction;
-        GamepadPressState pressedState = ctrl.pressed;
-        GamepadAxisControl control = ctrl.control;
-
-        switch (control)
+        switch (ctrl.control)
         {
             case GamepadAxisControl.ANALOG_RIGHT:
-                if (pressedState==GamepadPressState.BEGIN && !_isWorldView)
+                if (ctrl.pressed==GamepadPressState.BEGIN && !_isWorldView)
                 {
-                    LookAround(direction);                    
+                    LookAround(ctrl.direction);                    
                 }
             break;
 
@@ -454,13 +450,13 @@ public class CameraController : SingleScript<CameraController>
 
     public void SetUp(int world, int level)
     {
-        MainMenuWorldItem wrld = MainMenuManager.instance.currentWorld;
+        MainMenuWorldItem currentWorld = MainMenuManager.instance.currentWorld;
 
         _isWorldView = false;
         Vector3 destPos = MainMenuManager.instance[world][level].transform.position;
         transform.position = ClampHitPoint(new Vector3(destPos.x, destPos.y, Z_POS_ZOOM_MAX));
 
-        _oldWorldPos = wrld.remoteness.x;
+        _oldWorldPos = currentWorld.remoteness.x;
 
         if (CSCompleteWorld.worldCompleted != OpenWorld.MOVE_N_OPEN)
         {
@@ -718,30 +714,30 @@ public class CameraController : SingleScript<CameraController>
 
         Vector3 startPos = transform.position;
 
-        Vector3 nesPos;
+        Vector3 targetPos;
         Vector3 dir;
         
         if (_isWorldView)
         {
-			nesPos = MainMenuManager.instance.currentWorld.remoteness;
+			targetPos = MainMenuManager.instance.currentWorld.remoteness;
             dir = (MainMenuManager.instance.currentWorld.remoteness - startPos);
         }
         else 
         {
-            nesPos = transform.position;
-			nesPos.z = Z_POS_ZOOM_MAX;
-            dir = (nesPos - startPos);
+            targetPos = transform.position;
+			targetPos.z = Z_POS_ZOOM_MAX;
+            dir = (targetPos - startPos);
         }
         
-        float nesPath = dir.magnitude;
+        float pathLength = dir.magnitude;
 
         while (true)
         {
             Vector3 newPos = transform.position + dir * 0.1f;
 
-            if ((startPos - newPos).magnitude > nesPath)
+            if ((startPos - newPos).magnitude > pathLength)
             {
-                transform.position = nesPos;
+                transform.position = targetPos;
                 _isViewChanging = false;
 
                 yield break;
@@ -1100,13 +1096,13 @@ public class CameraController : SingleScript<CameraController>
         _isInFadeNow = true;
 
         fadeRenderer.gameObject.SetActive(true);
-        float i = 1f;
+        float alpha = 1f;
 
         while (true)
         {
-            if (i > 0)
+            if (alpha > 0)
             {
-                fadeRenderer.material.SetColor("_Color",  new Color(0f, 0f, 0f, i));
+                fadeRenderer.material.SetColor("_Color",  new Color(0f, 0f, 0f, alpha));
                 yield return null;
             }
             else
@@ -1124,7 +1120,7 @@ public class CameraController : SingleScript<CameraController>
 
                 yield break;
             }
-            i-=Time.deltaTime*FADE_SPEED;
+            alpha-=Time.deltaTime*FADE_SPEED;
         }
     }
 
@@ -1145,18 +1141,18 @@ public class CameraController : SingleScript<CameraController>
 
         labelCamera.SetActive(false);
         fadeRenderer.gameObject.SetActive(true);
-        float i = 0f;
+        float alpha = 0f;
 
         while(true)
         {
-            if (i < 1)
+            if (alpha < 1)
             {
-                fadeRenderer.material.SetColor("_Color",  new Color(0f, 0f, 0f, i));
+                fadeRenderer.material.SetColor("_Color",  new Color(0f, 0f, 0f, alpha));
                 yield return null;
             }
             else
             {
-                // Alpha is forced to 1 because the loop exits with i at or past 1 without drawing
+                // Alpha is forced to 1 because the loop exits with alpha at or past 1 without drawing
                 // that value.
                 fadeRenderer.material.SetColor("_Color",  new Color(0f, 0f, 0f, 1f));
                 // The opening scene is loaded by name; other scene types go through SceneLoader.
@@ -1173,7 +1169,7 @@ public class CameraController : SingleScript<CameraController>
 
                 yield break;
             }
-            i+=Time.deltaTime*FADE_SPEED;
+            alpha+=Time.deltaTime*FADE_SPEED;
         }
     }
     
@@ -1200,11 +1196,11 @@ public class CameraController : SingleScript<CameraController>
     private void UpdateSkyFadeTouch()
     {
         float inWorldPos = _oldWorldPos - transform.position.x;
-        MainMenuWorldItem wrld = MainMenuManager.instance.currentWorld;
+        MainMenuWorldItem world = MainMenuManager.instance.currentWorld;
 
-        if (inWorldPos > 0 && wrld.next)
+        if (inWorldPos > 0 && world.next)
         {
-            _needFade = PlayerProfile.IsWorldFull(wrld.number) != PlayerProfile.IsWorldFull(wrld.next.number);
+            _needFade = PlayerProfile.IsWorldFull(world.number) != PlayerProfile.IsWorldFull(world.next.number);
 
             if (_needFade)
             {
@@ -1212,19 +1208,19 @@ public class CameraController : SingleScript<CameraController>
                 // worlds and 250 dragged, the sky sits at 0.25. Mathf.Lerp clamps the fraction to
                 // 0..1. The blend runs toward dark when heading to the next world and toward light
                 // when heading to the previous one.
-                float val = inWorldPos/GetWorldDistance(wrld.number, wrld.next.number);
+                float val = inWorldPos/GetWorldDistance(world.number, world.next.number);
 
                 SetSkyFade(Mathf.Lerp(SKY_LIGHT_VALUE, SKY_DARK_VALUE, val));
                 SetStuffFade(Mathf.Lerp(STUFF_LIGHT_VALUE, STUFF_DARK_VALUE, val));
             }
         }
-        else if (inWorldPos < 0 && wrld.prev)
+        else if (inWorldPos < 0 && world.prev)
         {
-            _needFade = PlayerProfile.IsWorldFull(wrld.number) != PlayerProfile.IsWorldFull(wrld.prev.number);
+            _needFade = PlayerProfile.IsWorldFull(world.number) != PlayerProfile.IsWorldFull(world.prev.number);
 
             if (_needFade)
             {
-                float val = -inWorldPos/GetWorldDistance(wrld.number, wrld.prev.number);
+                float val = -inWorldPos/GetWorldDistance(world.number, world.prev.number);
 
                 SetSkyFade(Mathf.Lerp(SKY_DARK_VALUE, SKY_LIGHT_VALUE, val));
                 SetStuffFade(Mathf.Lerp(STUFF_DARK_VALUE, STUFF_LIGHT_VALUE, val));
@@ -1325,12 +1321,12 @@ public class CameraController : SingleScript<CameraController>
                 y = (value.y - bounds.top);
             }
 
-        bool res = false;
+        bool outOfBounds = false;
 
         if (x > 0)
         {
             _xLocalTouchCoef = LOCAL_TOUCH_COEF/(1 + x*0.5f);
-            res = true;
+            outOfBounds = true;
         }
         else
         {
@@ -1340,14 +1336,14 @@ public class CameraController : SingleScript<CameraController>
         if (y > 0)
         {
             _yLocalTouchCoef = LOCAL_TOUCH_COEF/(1 + y*0.5f);
-            res = true;
+            outOfBounds = true;
         }
         else
         {
             _yLocalTouchCoef = LOCAL_TOUCH_COEF;
         }
 
-        return res;
+        return outOfBounds;
     }
 
     private Vector3 ClampLocalPosotion(Vector3 value)

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Gamepad and touch input (issue 3): the pad's phases and routing, popup selection by d-pad, taps,
+/// Gamepad and touch input: the pad's phases and routing, popup selection by d-pad, taps,
 /// drags and pinches on the map and on popups.
 /// </summary>
 public class InputTests : Fresh

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Playing a level (issue 5): launched from the map, solved with the gamepad, won, paused, and the
+/// Playing a level: launched from the map, solved with the gamepad, won, paused, and the
 /// profile rules the progress rests on.
 /// </summary>
 public class LevelTests : Fresh
@@ -168,7 +168,7 @@ public class LevelTests : Fresh
 		Assert.Equal(3, PlayerProfile.GetStarsForWorld(0));
 		Assert.Equal(LevelState.OPENED, profile[0][4].levelState);
 		Assert.Equal(LevelState.CLOSED, profile[0][5].levelState);
-		// M10: the fly harvested is the saved one.
+		// The fly harvested is the saved one.
 		Assert.True(profile[0][3].flyHarvested);
 		Assert.False(profile[0][4].flyHarvested);
 		// Never finished: no time.

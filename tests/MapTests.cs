@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The world map of MenuScene (issue 4): worlds by buttons, bumpers and swipes, zoom in and out, level
+/// The world map of MenuScene: worlds by buttons, bumpers and swipes, zoom in and out, level
 /// select and launch, the locked world, world completion and the way back to the exit.
 /// </summary>
 public class MapTests : Fresh

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The menu's popups (issue 6): exit, settings (sound, language, quality, reset), achievements and the
+/// The menu's popups: exit, settings (sound, language, quality, reset), achievements and the
 /// rate prompt, driven from the main menu popup.
 /// </summary>
 public class PopupTests : Fresh
