@@ -578,8 +578,7 @@ public class CameraController : SingleScript<CameraController>
             Vector3 nextPos = goTo.transform.position;
             nextPos.z = Z_POS_ZOOM_MAX;
             Vector3 dir = (ClampHitPoint(nextPos) - transform.position).normalized;
-            // ZoomIn hides the GUI itself; hiding it here again undid the Show of a zoom that ends
-            // at once (the camera already zoomed on the level), leaving level view without back.
+            // ZoomIn hides the GUI itself and shows it again, also when the zoom ends at once.
             StartCoroutine(ZoomIn(ZOOM_SPEED*0.5f, dir));
         }
         else
@@ -594,7 +593,7 @@ public class CameraController : SingleScript<CameraController>
     private void SelectLevelItemOnZoom()
     {
         MainMenuLevelItem goTo;
-        // The map's world, not the profile's current one: that chose a closed level of another world.
+        // The world shown on the map, which can differ from the profile's current one.
         int world = MainMenuManager.instance.currentWorldNum;
         if (PlayerProfile.IsWorldComplited(world))
         {

@@ -46,8 +46,8 @@ public class ControlProxy : InputListener
 	private Vector3 		_initialRot;
 	private Vector3 		_initialRotTargetDir = Vector3.zero;
 	private Vector3 		_rotationVelosity = Vector3.zero;
-	private float 			ROT_SENS_FACTOR = 0.05f;
-	private float 			_fuckingSensitivitySlowpoker = 1f;
+	private float 			_rotationSensitivity = 0.05f;
+	private float 			_sensitivityFactor = 1f;
 	private float 			_offsetFromCamera;
 	private Vector3 		_currentPath;
 	private Vector3 		_axis;
@@ -61,8 +61,8 @@ protected bool				_isSelected;
 	private bool 			_isFullCached;
 	
 	//Telepotration settings
-	private float 			_rSpeed 			= 300;
-	private float 			_rHaste 			= 800;
+	private float 			_teleportStartSpeed 			= 300;
+	private float 			_teleportAcceleration 			= 800;
 	private float 			_fullRotation 		= 180f;
 	private float 			_minScale 			= 0.37f;
 	private float 			_finalSpeed;
@@ -72,7 +72,7 @@ protected bool				_isSelected;
 	{
 		// Dividing by screen height makes drag-rotation sensitivity independent of resolution;
 		// Init must run once or the factor shrinks again.
-		ROT_SENS_FACTOR /= Screen.height;
+		_rotationSensitivity /= Screen.height;
 
 		_cachedTouches = new Vector2[CACHED_TICKS];
 		if (rotateTarget == null)
@@ -133,11 +133,11 @@ protected bool				_isSelected;
 			{
 				// One marker is spawned per teleport point, so telepotrModels and TelepotrPoint
 				// share indices.
-				var m = Instantiate(Resources.Load("Prefabs/TeleportPlace"), TelepotrPoint[i].Point, Quaternion.identity) as GameObject;
+				var marker = Instantiate(Resources.Load("Prefabs/TeleportPlace"), TelepotrPoint[i].Point, Quaternion.identity) as GameObject;
 				
-				telepotrModels[i] = new TeleportContainer() { anim = m.GetComponentInChildren<AnimationProxy>(),
-				                                              rend = m.AddComponent<RenderProxy>(),
-				                                              halo = m.AddComponent<HaloProxy>()};
+				telepotrModels[i] = new TeleportContainer() { anim = marker.GetComponentInChildren<AnimationProxy>(),
+				                                              rend = marker.AddComponent<RenderProxy>(),
+				                                              halo = marker.AddComponent<HaloProxy>()};
 				
 				var haloParams = new HaloProxyParams{	activationTime = 0.5f,
 														fullSize = 50,
@@ -173,11 +173,11 @@ protected bool				_isSelected;
 	}
 	public void SlowDown( float sensitivity )
 	{
-		_fuckingSensitivitySlowpoker = sensitivity;
+		_sensitivityFactor = sensitivity;
 	}
 	public void SpeedUp()
 	{
-		_fuckingSensitivitySlowpoker = 1f;
+		_sensitivityFactor = 1f;
 	}
 
 	//*****Handlers - virtual in the base class
@@ -193,10 +193,10 @@ protected bool				_isSelected;
 private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 		_isTouched = isReallyTouched;
 
-		var w = Camera.main.WorldToScreenPoint(transform.position);
+		var screenPos = Camera.main.WorldToScreenPoint(transform.position);
 		// Screen depth of the object, reused by MoveObject so drags unproject onto the object's
 		// own depth plane.
-		_offsetFromCamera = w.z;
+		_offsetFromCamera = screenPos.z;
 
 		_tickCounter = 0;
 		_isFullCached = false;
@@ -222,15 +222,15 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 		}
 	}
 
-	protected override void onTouchMoved (iPhoneTouch tyc, bool isSameTouchAsSelection)
+	protected override void onTouchMoved (iPhoneTouch touch, bool isSameTouchAsSelection)
 	{
 		if ( _canMove ) {
 			if ( controlCaps == ControlType.MOVING ) {
-				MoveObject( tyc.position, tyc.prevPosition );
+				MoveObject( touch.position, touch.prevPosition );
 			}
 
 			else if ( controlCaps == ControlType.STATIC ) {
-				RotateObject( tyc.position, tyc.prevPosition, isSameTouchAsSelection );
+				RotateObject( touch.position, touch.prevPosition, isSameTouchAsSelection );
 			}
 			// As after a gamepad move, the beam is traced again from the new pose.
 			SingleScript<LevelDummyHolder>.instance.GenerateNewBeamEvent();
@@ -263,7 +263,7 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
         {
             if ( controlCaps == ControlType.TELEPORTATION )
             {
-				StartCoroutine( TeleAnim() );
+				StartCoroutine( AnimateTeleportOut() );
 				if (TouchEndedOnActivated_Event != null) TouchEndedOnActivated_Event();
 			}
 
@@ -293,7 +293,7 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 	protected override void onGamepadAction(){
 		if ( controlCaps == ControlType.TELEPORTATION )
 		{
-			StartCoroutine( TeleAnim() );
+			StartCoroutine( AnimateTeleportOut() );
 		}
 		
 		if(TouchEndedOnActivated_Event != null)
@@ -308,7 +308,7 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 		var touchPos = (Vector2)Camera.main.WorldToScreenPoint( transform.position );
 		// Fakes a touch drag: MOVING_SPEED px/s, so full stick at 60 fps moves about 5 px per
 		// frame.
-		var destTouchPos = (Vector2)( touchPos + direction * MOVING_SPEED * Time.deltaTime );
+		var destTouchPos = touchPos + direction * MOVING_SPEED * Time.deltaTime;
 		
 		MoveObject( destTouchPos, touchPos );
 		SingleScript<LevelDummyHolder>.instance.GenerateNewBeamEvent();
@@ -373,17 +373,17 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 		Debug.Log("GamepadToTouchControl");
 	}
 
-	private void MoveObject( Vector2 tycPos, Vector2 prevTycPos )
+	private void MoveObject( Vector2 touchPos, Vector2 prevTouchPos )
 	{
-		var v = Camera.main.ScreenToWorldPoint( new Vector3( tycPos.x, tycPos.y, _offsetFromCamera ) );
-		var ov = Camera.main.ScreenToWorldPoint( new Vector3( prevTycPos.x, prevTycPos.y, _offsetFromCamera ) );
+		var worldPos = Camera.main.ScreenToWorldPoint( new Vector3( touchPos.x, touchPos.y, _offsetFromCamera ) );
+		var prevWorldPos = Camera.main.ScreenToWorldPoint( new Vector3( prevTouchPos.x, prevTouchPos.y, _offsetFromCamera ) );
 		
 		// Only motion along the current segment counts, scaled by the slowdown factor (1 when
 		// normal).
-		var pVector = Vector3.Project( v - ov, _axis ) * _fuckingSensitivitySlowpoker;
-		var finalPos = transform.position;
+		var pVector = Vector3.Project( worldPos - prevWorldPos, _axis ) * _sensitivityFactor;
+		var startPos = transform.position;
 		// Position is clamped to the current segment's box before the segment switch is checked.
-		ClampPositionByWP( finalPos + pVector );
+		ClampPositionByWP( startPos + pVector );
 		var isMovingFwd = isMovingForward( pVector );
 		
 		if ( pVector != Vector3.zero )
@@ -392,7 +392,7 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 			{
 				// Moves to the next segment only when the step would overshoot the end waypoint,
 				// that waypoint is not blocked, and a next segment exists.
-				if (pVector.magnitude > Vector3.Distance(finalPos,_rightWP.transform.position) && 
+				if (pVector.magnitude > Vector3.Distance(startPos,_rightWP.transform.position) && 
 				    !_rightWP.isBlocked && RightWPIndex < waypoints.Length - 1)
 				{
 					// Indices advance together so left and right always stay adjacent.
@@ -407,7 +407,7 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 			}
 			else
 			{
-				if ( pVector.magnitude > Vector3.Distance(_leftWP.transform.position, finalPos) &&
+				if ( pVector.magnitude > Vector3.Distance(_leftWP.transform.position, startPos) &&
 				    !_leftWP.isBlocked && LeftWPIndex > 0)
 				{
 					_currentPath = CalculatePath(--LeftWPIndex, --RightWPIndex);
@@ -425,8 +425,8 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 		SoundManager.PlaySound(this,"Rails", true);
 	}
 
-	private void RotateObject( Vector2 tycPos, Vector2 prevTycPos, bool isSameTouchAsSelection ) {
-		var touchPos = (Vector2)Camera.main.WorldToScreenPoint( transform.position );
+	private void RotateObject( Vector2 touchPos, Vector2 prevTouchPos, bool isSameTouchAsSelection ) {
+		var objectScreenPos = (Vector2)Camera.main.WorldToScreenPoint( transform.position );
 
 		float angle;
 		bool applyAngle;
@@ -437,16 +437,16 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 			    (_controlable as MirrorObject).anyBeam != null)
 			{
 				var ownDir = - rotateTarget.transform.forward;
-				var v1 = new Vector2(ownDir.x,ownDir.z);
-				var dir = - (_controlable as MirrorObject).anyBeam.direction;
-				var v3 = new Vector2(dir.x,dir.z);
-				var v2 = (tycPos - touchPos).normalized;
-				var finalVector = (v3 + v2).normalized;
+				var ownDir2D = new Vector2(ownDir.x,ownDir.z);
+				var beamDir = - (_controlable as MirrorObject).anyBeam.direction;
+				var beamDir2D = new Vector2(beamDir.x,beamDir.z);
+				var touchDir = (touchPos - objectScreenPos).normalized;
+				var finalVector = (beamDir2D + touchDir).normalized;
 
-				angle = Vector2.Angle(v1, finalVector);
+				angle = Vector2.Angle(ownDir2D, finalVector);
 				// The sign of the cross product's z gives turn direction, since Vector2.Angle is
 				// always non-negative.
-				if (Vector3.Cross(finalVector, v1).z < 0) {
+				if (Vector3.Cross(finalVector, ownDir2D).z < 0) {
 					angle *= -1;
 				}
 				
@@ -454,31 +454,31 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 			}
 			else
 			{
-				Vector3 base_vec;
+				Vector3 baseDir;
 				if (_controlable is Player)
 				{ 
-					base_vec = Player.instance.initialBeam.direction;
+					baseDir = Player.instance.initialBeam.direction;
 				}
 				else if (_controlable is PortalObject || 
 				         _controlable is HoarderObject || 
 				         _controlable is SpotlightObject ||
 				         _controlable is ConstructionObject) {
-					base_vec = rotateTarget.transform.forward;
+					baseDir = rotateTarget.transform.forward;
 				}
 				else {
-					base_vec = rotateTarget.transform.forward * -1;
+					baseDir = rotateTarget.transform.forward * -1;
 				}
 				
-				var v1 = new Vector2( base_vec.x, base_vec.z );
-				var v2 = (tycPos - touchPos).normalized;
-				angle = Vector2.Angle( v1, v2 );
-				if ( Vector3.Cross( v2, v1 ).z < 0 )
+				var baseDir2D = new Vector2( baseDir.x, baseDir.z );
+				var touchDir = (touchPos - objectScreenPos).normalized;
+				angle = Vector2.Angle( baseDir2D, touchDir );
+				if ( Vector3.Cross( touchDir, baseDir2D ).z < 0 )
 					angle *= -1;
 				
 				rotateTarget.Rotate( new Vector3( 0, angle, 0 ) );
-				// The player's beam turns with it, as base_vec above expects.
+				// The player's beam turns with it, as baseDir above expects.
 				if (_controlable is Player)
-					Player.instance.initialBeam.SetDirection( Quaternion.Euler( 0, angle, 0 ) * base_vec );
+					Player.instance.initialBeam.SetDirection( Quaternion.Euler( 0, angle, 0 ) * baseDir );
 			}
 			
 			applyAngle = true;
@@ -486,20 +486,20 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 		else {
 			// Away from the selection touch, rotation follows the arc swept around the object's
 			// screen position since the gesture's base touch.
-			var baseTycPos = GetBaseTouch( tycPos ) - touchPos;
-			var currentTycPos = tycPos - touchPos;
+			var baseOffset = GetBaseTouch( touchPos ) - objectScreenPos;
+			var currentOffset = touchPos - objectScreenPos;
 
 			// Touches within 30 px of the object's centre give unstable angles, so they are
 			// ignored and the gesture cache restarts.
-			if( currentTycPos.magnitude >= DISTANCE_ACCURACY) {
-				angle = Vector2.Angle( baseTycPos, currentTycPos );
-			    if ( Vector3.Cross( currentTycPos, baseTycPos ).z < 0 )
+			if( currentOffset.magnitude >= DISTANCE_ACCURACY) {
+				angle = Vector2.Angle( baseOffset, currentOffset );
+			    if ( Vector3.Cross( currentOffset, baseOffset ).z < 0 )
 				    angle *= -1;
 
 
 				// Scaled by the square root of touch speed and by distance from the centre, so
 				// far, fast drags turn more.
-				angle *= Mathf.Sqrt((tycPos - prevTycPos).magnitude) * ROT_SENS_FACTOR * currentTycPos.magnitude * _fuckingSensitivitySlowpoker;
+				angle *= Mathf.Sqrt((touchPos - prevTouchPos).magnitude) * _rotationSensitivity * currentOffset.magnitude * _sensitivityFactor;
 				rotateTarget.Rotate( new Vector3( 0, angle, 0 ) );
 				applyAngle = true;
 			}
@@ -515,18 +515,18 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 		// _currentRot tracks total yaw from _initialRot; when it passes a limit the rotation is
 		// set exactly to the limit.
 		if ( applyAngle && LimitRotation ) {
-			bool bounceOff = false;
+			bool limitReached = false;
 			_currentRot += angle;
 			if (_currentRot < 0 && _currentRot < downLimits) {
 				_currentRot = downLimits;
-				bounceOff = true;
+				limitReached = true;
 			}
 			else if (_currentRot > 0 && _currentRot > upLimits) {
 				_currentRot = upLimits;
-				bounceOff = true;
+				limitReached = true;
 			}
 			
-			if (bounceOff) {
+			if (limitReached) {
 				Vector3 rot = _initialRot;
 				rot.y += _currentRot;
 				rotateTarget.localRotation = Quaternion.Euler( rot );
@@ -564,22 +564,22 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 			return _cachedTouches[0];
 	}
 
-	private void ClampPositionByWP( Vector3 v )
+	private void ClampPositionByWP( Vector3 position )
 	{
-		v.x = v.x > _maxX ? _maxX : v.x;
-		v.x = v.x < _minX ? _minX : v.x;
-		v.z = v.z > _maxZ ? _maxZ : v.z;
-		v.z = v.z < _minZ ? _minZ : v.z;
+		position.x = position.x > _maxX ? _maxX : position.x;
+		position.x = position.x < _minX ? _minX : position.x;
+		position.z = position.z > _maxZ ? _maxZ : position.z;
+		position.z = position.z < _minZ ? _minZ : position.z;
 
-		transform.position = v;
+		transform.position = position;
 	}
 
 	private void ClampPositionByAxis()
 	{
 		// Removes the part of the offset off the segment's line, leaving the object on it.
-		var v = transform.position - _leftWP.transform.position;
-		var proj = Vector3.Project( v, _axis );
-		var dropV = proj - v;
+		var offset = transform.position - _leftWP.transform.position;
+		var proj = Vector3.Project( offset, _axis );
+		var dropV = proj - offset;
 		
 		transform.position += dropV;
     }
@@ -598,10 +598,10 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 		return Vector3.Angle( delta, _currentPath ) < 90f;
 	}
 
-	private Vector3 CalculatePath( int leftWP, int rightWP )
+	private Vector3 CalculatePath( int leftIndex, int rightIndex )
 	{
-		_leftWP = waypoints[leftWP];
-		_rightWP = waypoints[rightWP];
+		_leftWP = waypoints[leftIndex];
+		_rightWP = waypoints[rightIndex];
 		RecalculateLimits();
 		return _rightWP.transform.position - _leftWP.transform.position;
 	}
@@ -616,29 +616,29 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 	}
 
 	//*****Teleportation methods
-	private IEnumerator TeleAnim() 
+	private IEnumerator AnimateTeleportOut() 
 	{
 		SoundManager.PlaySound(this,"TelIn");
 		_touchCollider.SetActive(false);
 		if (TeleportationBegan_Event != null)
 			TeleportationBegan_Event(CurrentPoint);
 		
-		var cur = 0f;
-		var curSpeed = _rSpeed;
+		var turned = 0f;
+		var curSpeed = _teleportStartSpeed;
 		
 		while(true)
 		{
-			var d = curSpeed * Time.deltaTime;
-			cur += d;
+			var step = curSpeed * Time.deltaTime;
+			turned += step;
 			
-			if (cur < _fullRotation) {
-				var f = cur / _fullRotation;
-				var newScale = 1 - (1 - _minScale) * f;
+			if (turned < _fullRotation) {
+				var progress = turned / _fullRotation;
+				var newScale = 1 - (1 - _minScale) * progress;
 				
 				transform.localScale = new Vector3(newScale,newScale,newScale);
-				transform.Rotate(Vector3.up, d);
+				transform.Rotate(Vector3.up, step);
 				
-				curSpeed += _rHaste * Time.deltaTime;
+				curSpeed += _teleportAcceleration * Time.deltaTime;
 
 				SingleScript<LevelDummyHolder>.instance.GenerateNewBeamEvent();
 				if (Teleportation_Event != null)
@@ -655,7 +655,7 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 				// continuous.
 				_finalSpeed = curSpeed;
 				
-				StartCoroutine( AnimTele() );
+				StartCoroutine( AnimateTeleportIn() );
 				break;
 			}
 			
@@ -665,9 +665,9 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 	}
 	
 	/// <summary>
-	/// Reverse of TeleAnim: spins down from _finalSpeed and scales back up to 1 at the new point.
+	/// Reverse of AnimateTeleportOut: spins down from _finalSpeed and scales back up to 1 at the new point.
 	/// </summary>
-	private IEnumerator AnimTele() {
+	private IEnumerator AnimateTeleportIn() {
 
 		SoundManager.PlaySound(this, "TelOut");
 		if (TeleportationHappened_Event != null)
@@ -677,24 +677,24 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 		// rotation.
 		transform.Rotate( Vector3.up, 180 );
 
-		var cur = 0f;
+		var turned = 0f;
 		var curSpeed = _finalSpeed;
 		
 		while(true)
 		{
-			var d = curSpeed * Time.deltaTime; 
-			cur += d;
+			var step = curSpeed * Time.deltaTime; 
+			turned += step;
 			
-			if (cur < _fullRotation) {
-				var f = cur / _fullRotation;
-				var newScale = _minScale + f * (1 - _minScale);
+			if (turned < _fullRotation) {
+				var progress = turned / _fullRotation;
+				var newScale = _minScale + progress * (1 - _minScale);
 				
 				transform.localScale = new Vector3(newScale,newScale,newScale);
-				transform.Rotate(Vector3.up, d);
+				transform.Rotate(Vector3.up, step);
 				
-				// If the speed drops to zero or below before 180° is reached, cur never grows and
+				// If the speed drops to zero or below before 180° is reached, turned never grows and
 				// this loop does not end.
-				curSpeed -= _rHaste * Time.deltaTime;
+				curSpeed -= _teleportAcceleration * Time.deltaTime;
 
 				SingleScript<LevelDummyHolder>.instance.GenerateNewBeamEvent();
 				if (Teleportation_Event != null)

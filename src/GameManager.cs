@@ -113,8 +113,8 @@ public class GameManager : SingleScript<GameManager>
 		InitialiseInstance();
 		
 		// Title configurate.
-		int levelIndex = PlayerProfile.currentLevel.Value + 1;
-		levelTitle.text = LocaleManager.GetText("LevelName") + " " + levelIndex;
+		int levelNumber = PlayerProfile.currentLevel.Value + 1;
+		levelTitle.text = LocaleManager.GetText("LevelName") + " " + levelNumber;
 		
 		// Cached translatable text.
 		starsTxt = LocaleManager.GetText("Stars");
@@ -266,56 +266,56 @@ public class GameManager : SingleScript<GameManager>
 	
 	public List<LevelObject> GetSelectableLevelObjectsList()
 	{
-		List<LevelObject> lsr = new List<LevelObject>();
-		List<LevelObject> lst = GetLevelObjectsList();
+		List<LevelObject> selectable = new List<LevelObject>();
+		List<LevelObject> levelObjects = GetLevelObjectsList();
 
-		foreach(LevelObject lob in lst)
+		foreach(LevelObject levelObject in levelObjects)
 		{
 			// Reversed objects and buds and stars are excluded from gamepad selection.
-			if (lob.objectState != LevelObjectState.REVERSED)
+			if (levelObject.objectState != LevelObjectState.REVERSED)
 			{
-				if (lob.objectType != LevelObjectTypes.BUD && lob.objectType != LevelObjectTypes.STAR)
+				if (levelObject.objectType != LevelObjectTypes.BUD && levelObject.objectType != LevelObjectTypes.STAR)
 				{
-					lsr.Add(lob);
+					selectable.Add(levelObject);
 				}
 			}
 		}
 
-		return lsr;
+		return selectable;
 	}
 	
 	public List<ControlProxy> GetSelectableControlProxiesList()
 	{
-		List<ControlProxy> lsr = new List<ControlProxy>();
+		List<ControlProxy> selectable = new List<ControlProxy>();
 		
-		List<ControlProxy> lst = new List<ControlProxy>(FindObjectsOfType(typeof(ControlProxy)) as ControlProxy[]);
+		List<ControlProxy> proxies = new List<ControlProxy>(FindObjectsOfType(typeof(ControlProxy)) as ControlProxy[]);
 
-		foreach(ControlProxy obj in lst)
+		foreach(ControlProxy proxy in proxies)
 		{
-			IControlable testCT = obj.GetComponent<BeamReciever>();
+			IControlable controlable = proxy.GetComponent<BeamReciever>();
 
 			// For B.I.T.
-			if (testCT == null)
+			if (controlable == null)
 			{
-				testCT = GetComponent<Player>();
-				lsr.Add(obj);
+				controlable = GetComponent<Player>();
+				selectable.Add(proxy);
 			}
 			else
 			{
-				BeamReciever testBD = testCT as BeamReciever;
-				if (testBD.objectState != LevelObjectState.REVERSED)
+				BeamReciever receiver = controlable as BeamReciever;
+				if (receiver.objectState != LevelObjectState.REVERSED)
 				{
-					if (testBD.objectType != LevelObjectTypes.BUD
-					    && testBD.objectType != LevelObjectTypes.STAR
-					    && testBD.controlProxy.controlCaps != ControlType.STATIC)
+					if (receiver.objectType != LevelObjectTypes.BUD
+					    && receiver.objectType != LevelObjectTypes.STAR
+					    && receiver.controlProxy.controlCaps != ControlType.STATIC)
 					{
-						lsr.Add(obj);
+						selectable.Add(proxy);
 					}
 				}
 			}
 		}
 
-		return lsr;
+		return selectable;
 	}
 	#endregion
 
@@ -329,7 +329,7 @@ public class GameManager : SingleScript<GameManager>
 			return;
 		}
 
-		Vector2 ct = ctrl.direction;
+		Vector2 direction = ctrl.direction;
 		GamepadPressState state = ctrl.pressed;
 
 		switch(ctrl.control)
@@ -338,7 +338,7 @@ public class GameManager : SingleScript<GameManager>
 			{
 				if (!isFinished || !PopupManager.instance.isPopup)
 				{
-					ControlGameObject(ct);					
+					ControlGameObject(direction);					
 				}
 				break;
 			}
@@ -347,7 +347,7 @@ public class GameManager : SingleScript<GameManager>
 			{
 				if (state == GamepadPressState.BEGIN && Player.instance.notSleeping)
 				{
-					SelectControlableGameObject(ct.normalized);
+					SelectControlableGameObject(direction.normalized);
 				}
 				break;
 			}
@@ -356,7 +356,7 @@ public class GameManager : SingleScript<GameManager>
 			{
 				if (state == GamepadPressState.BEGIN && Player.instance.notSleeping)
 				{
-					SelectControlableGameObject(ct.normalized);
+					SelectControlableGameObject(direction.normalized);
 				}
 				break;
 			}
@@ -400,10 +400,10 @@ public class GameManager : SingleScript<GameManager>
 		case GamepadButtonControl.BUTTON_LEFT:
 			if (pressState == GamepadPressState.BEGIN)
 			{
-				InputListener inp = InputManager.instance.currentActivated;
-				if (inp != null)
+				InputListener activeListener = InputManager.instance.currentActivated;
+				if (activeListener != null)
 				{
-					inp.OnGamepadAction();
+					activeListener.OnGamepadAction();
 				}
 			}
 			break;
@@ -427,38 +427,37 @@ public class GameManager : SingleScript<GameManager>
 			// With nothing selected, the search starts at the origin; positions are mapped from
 			// the x/z plane.
 			Vector2 sourcePoint = Vector3.zero;
-			InputListener inp = InputManager.instance.currentActivated;
-			if (inp != null)
+			InputListener activeListener = InputManager.instance.currentActivated;
+			if (activeListener != null)
 			{
-				sourcePoint = new Vector2(inp.transform.position.x, inp.transform.position.z);
+				sourcePoint = new Vector2(activeListener.transform.position.x, activeListener.transform.position.z);
 			}
 
-			List<ControlProxy> tempList = GameManager.instance.GetSelectableControlProxiesList();
-			ControlProxy obj = tempList.GetObjectInDirection(sourcePoint, selectionDir);
+			List<ControlProxy> selectable = GameManager.instance.GetSelectableControlProxiesList();
+			ControlProxy target = selectable.GetObjectInDirection(sourcePoint, selectionDir);
 
 			// If some object was before, I must reset his selection.
-			if (inp != null)
+			if (activeListener != null)
 			{
-				inp.OnGamePadDeSelected();
+				activeListener.OnGamePadDeSelected();
 			}
 
-			if (obj != null)
+			if (target != null)
 			{
-				obj.OnGamePadSelected();
+				target.OnGamePadSelected();
 			}
 		}
 	}
 
 	public void ControlGameObject(Vector2 direction)
 	{
-		InputListener inp = InputManager.instance.currentActivated;
-		if (inp != null)
+		InputListener activeListener = InputManager.instance.currentActivated;
+		if (activeListener != null)
 		{
 			// Only an exact ControlProxy is steered; the type check does not accept subclasses.
-			if (inp.GetType() == typeof(ControlProxy))
+			if (activeListener.GetType() == typeof(ControlProxy))
 			{
-				ControlProxy cp = (ControlProxy)inp;
-				cp.ControlByGamepad(direction);
+				((ControlProxy)activeListener).ControlByGamepad(direction);
 				ResetRemindTimer();
 			}
 		}

@@ -185,7 +185,7 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 	{
 		// X offsets of the world prefabs. There must be at least WORLDS_AMOUNT entries or the loop
 		// below goes out of range.
-		float[] k = {0, -761.5f, -1497.8f, -2238, -3020};
+		float[] worldOffsetsX = {0, -761.5f, -1497.8f, -2238, -3020};
 			
 
 		string path = GetPath();
@@ -195,21 +195,21 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 		{
 			// Prefabs are named w_0, w_1, and so on under a hardware-dependent folder, e.g.
 			// "Prefabs/MenuLow/w_2".
-			GameObject g = GameObject.Instantiate(Resources.Load(path + "w_" + i)
-								, new Vector3(k[i], 0,0), Quaternion.identity) as GameObject;
+			GameObject worldObject = GameObject.Instantiate(Resources.Load(path + "w_" + i)
+								, new Vector3(worldOffsetsX[i], 0,0), Quaternion.identity) as GameObject;
 			
-			 _worldItems[i] = g.GetComponent<MainMenuWorldItem>();
+			 _worldItems[i] = worldObject.GetComponent<MainMenuWorldItem>();
 		}
 		
-		GameObject obj;
+		GameObject starsObject;
 		
 		Object.Instantiate(Resources.Load(path + "sky"), new Vector3(-1130, 121, -3547), Quaternion.Euler(270, 0, 0));
-		 obj = GameObject.Instantiate(Resources.Load(path  + "stars"), 
+		 starsObject = GameObject.Instantiate(Resources.Load(path  + "stars"), 
 					new Vector3(-375, 1586, -18484), Quaternion.identity) as GameObject;
 		
-		SingleScript<CameraController>.instance.skyStarsRenderer = obj.renderer as MeshRenderer;
+		SingleScript<CameraController>.instance.skyStarsRenderer = starsObject.renderer as MeshRenderer;
 		// The stars prefab must have a child. Its first child is used as the comets object.
-		SingleScript<CameraController>.instance.comets = obj.transform.GetChild(0).gameObject; 		
+		SingleScript<CameraController>.instance.comets = starsObject.transform.GetChild(0).gameObject; 		
 	}
 	
 	//setting the current progress
@@ -290,8 +290,8 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 				}
 				else
 				{
-					MainMenuLevelItem itm = SingleScript<MainMenuManager>.instance.currentWorld[_curSelectedLevelNum];
-					itm.LaunchLevelByGamePad();
+					MainMenuLevelItem levelItem = SingleScript<MainMenuManager>.instance.currentWorld[_curSelectedLevelNum];
+					levelItem.LaunchLevelByGamePad();
 				}
 			}			
 			break;
@@ -315,7 +315,7 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 			return;
 			
 		Vector2 dir = ctrl.direction;
-		GamepadPressState ps = ctrl.pressed;
+		GamepadPressState pressState = ctrl.pressed;
 		switch(ctrl.control)
 		{
 			
@@ -323,12 +323,12 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 		    break;
 			
 		case GamepadAxisControl.DPAD:
-			if(SingleScript<MainMenuManager>.instance != null && ps == GamepadPressState.BEGIN)			
+			if(SingleScript<MainMenuManager>.instance != null && pressState == GamepadPressState.BEGIN)			
 					MoveToNextLevelItem(dir);
 			break;
 			
 		case GamepadAxisControl.ANALOG_LEFT:
-			if(SingleScript<MainMenuManager>.instance != null && ps == GamepadPressState.BEGIN)			
+			if(SingleScript<MainMenuManager>.instance != null && pressState == GamepadPressState.BEGIN)			
 				MoveToNextLevelItem(dir);
 			break;		
 		default:
@@ -343,7 +343,7 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 		
 		MainMenuLevelItem item;
 		
-		// The map's world, not the profile's current one: that chose a closed level of another world.
+		// The world shown on the map, which can differ from the profile's current one.
 		if(PlayerProfile.IsWorldComplited(currentWorldNum))
 		{
 			// A completed world selects its last level. Otherwise the world's opened level is
@@ -369,27 +369,27 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 		if(SingleScript<CameraController>.instance != null && SingleScript<CameraController>.instance.isWorldView == false)
 		{
 			
-			// The index found in existingLevels is used both as an index into this list and as the
+			// The index found in openLevelPositions is used both as an index into this list and as the
 			// level number. That only matches while every non-closed level comes before all closed
 			// ones.
-			List<MainMenuLevelItem> world =  new List<MainMenuLevelItem>(SingleScript<MainMenuManager>.instance.currentWorld.levelItems);
+			List<MainMenuLevelItem> levelItems =  new List<MainMenuLevelItem>(SingleScript<MainMenuManager>.instance.currentWorld.levelItems);
 		   	
-			List<Vector2> existingLevels = new List<Vector2>();
+			List<Vector2> openLevelPositions = new List<Vector2>();
 		   	
-			foreach(MainMenuLevelItem item in world)
+			foreach(MainMenuLevelItem item in levelItems)
 			{
 				if(item.levelState != LevelState.CLOSED)
 				{
-					existingLevels.Add(new Vector2(
+					openLevelPositions.Add(new Vector2(
 								item.transform.position.x,
 								item.transform.position.y
 						));
 				}
 			}
 		
-			MainMenuLevelItem itm = SingleScript<MainMenuManager>.instance.currentWorld[_curSelectedLevelNum];
-		    Vector2 curPointPos= new Vector2(itm.transform.position.x, itm.transform.position.y);
-			int nextPointID = FindPointAtDirection(existingLevels.ToArray(), curPointPos, direction);	
+			MainMenuLevelItem currentItem = SingleScript<MainMenuManager>.instance.currentWorld[_curSelectedLevelNum];
+		    Vector2 curPointPos= new Vector2(currentItem.transform.position.x, currentItem.transform.position.y);
+			int nextPointID = FindPointAtDirection(openLevelPositions.ToArray(), curPointPos, direction);	
 		
 
 			// -1 means no level lies in that direction. Choosing the current level again does
@@ -398,9 +398,9 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 			{
 				_curSelectedLevelNum = nextPointID;	
 				
-	        	SingleScript<CameraController>.instance.MoveCameraSmoothToPos(world[nextPointID].transform.position);
+	        	SingleScript<CameraController>.instance.MoveCameraSmoothToPos(levelItems[nextPointID].transform.position);
 				
-				world[nextPointID].OnSelected();
+				levelItems[nextPointID].OnSelected();
 			} 
 		}	   
 	}  	
@@ -428,8 +428,8 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 	//hide last used selector
 	public void HideLevelItemSelector()
 	{
-    	MainMenuLevelItem itm = SingleScript<MainMenuManager>.instance.currentWorld[_curSelectedLevelNum];
-    	itm.OnDeselected();
+    	MainMenuLevelItem levelItem = SingleScript<MainMenuManager>.instance.currentWorld[_curSelectedLevelNum];
+    	levelItem.OnDeselected();
 	}
 	
 	//simple variant of new selector looking
@@ -488,11 +488,11 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 				}
 			}
 			
-        	MainMenuLevelItem itm = SingleScript<MainMenuManager>.instance.currentWorld[_curSelectedLevelNum];
+        	MainMenuLevelItem levelItem = SingleScript<MainMenuManager>.instance.currentWorld[_curSelectedLevelNum];
 		    
-        	SingleScript<CameraController>.instance.MoveCameraSmoothToPos(itm.transform.position);
+        	SingleScript<CameraController>.instance.MoveCameraSmoothToPos(levelItem.transform.position);
 			
-	        itm.OnSelected();
+	        levelItem.OnSelected();
 		}
 	}
 	    	
@@ -505,12 +505,12 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 	{
 		// A dot product of normalized vectors above 0.5 means the point lies within 60 degrees of
 		// the direction. The origin itself gives a zero vector and so is never chosen.
-		float findEpsilon = 0.5f;
+		float minDot = 0.5f;
 
 		// X is negated, so a rightward input searches toward smaller world x.
 		checkDirection = new Vector2(-checkDirection.x, checkDirection.y);
 		
-		List<int> results = new List<int>();
+		List<int> candidates = new List<int>();
 		
 		for(int i = 0; i < itemsPositions.Length; i++)
 		{
@@ -519,11 +519,11 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 
 		
 			
-			float angle = Vector2.Dot(dir.normalized, checkDirection.normalized );
+			float dot = Vector2.Dot(dir.normalized, checkDirection.normalized );
 			
-			if(angle > findEpsilon)		
+			if(dot > minDot)		
 			{
-				results.Add(i);
+				candidates.Add(i);
 			}
 		}
 		
@@ -532,13 +532,13 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 		// Points 25000 or more away are never chosen.
 		float minDistance = 25000;
 		
-		foreach(int res in results)
+		foreach(int index in candidates)
 		{
-			float curDistance = Vector2.Distance(checkOrigin, itemsPositions[res]);
+			float curDistance = Vector2.Distance(checkOrigin, itemsPositions[index]);
 			if (curDistance < minDistance)
 			{
 				minDistance = curDistance;
-				resultPoint = res;
+				resultPoint = index;
 			}
 		}
 		
