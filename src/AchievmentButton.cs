@@ -15,10 +15,10 @@ public class AchievmentButton : PelnevikButton
 	{		
 		if(desc.isDone)
 		{
-			GameObject ach = transform.Find("achievement_icon").gameObject;
-			ach.SetActive(true);
-			ach.renderer.sharedMaterial = new Material(Shader.Find("Mobile/Particles/Alpha Blended"));
-			ach.renderer.sharedMaterial.SetTexture("_MainTex", Resources.Load("Textures/Ach/" + desc.name) as Texture);
+			GameObject icon = transform.Find("achievement_icon").gameObject;
+			icon.SetActive(true);
+			icon.renderer.sharedMaterial = new Material(Shader.Find("Mobile/Particles/Alpha Blended"));
+			icon.renderer.sharedMaterial.SetTexture("_MainTex", Resources.Load("Textures/Ach/" + desc.name) as Texture);
 			
 			// The detail popup checks only whether the "Earned" key is present, not its value.
 			_args.Add("Earned", "Earned");			

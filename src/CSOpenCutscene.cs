@@ -133,7 +133,7 @@ public class CSOpenCutscene : SingleScript<CSOpenCutscene>
         GameObject worldObj = Instantiate(Resources.Load( path + "w_0" ), Vector3.zero, Quaternion.identity) as GameObject;
         _mmItem = worldObj.GetComponent<MainMenuWorldItem>();
 
-        GameObject fire = Instantiate(Resources.Load( path + "w_1" ), new Vector3(-761f, 0f, 0f), Quaternion.identity) as GameObject;
+        Instantiate(Resources.Load( path + "w_1" ), new Vector3(-761f, 0f, 0f), Quaternion.identity);
         
         GameObject sky = Instantiate(Resources.Load( path + "sky" ), new Vector3(857f, 121f, -4806f), Quaternion.Euler(270f, 0f, 0f)) as GameObject;
         sky.transform.localScale = Vector3.one * 2.6f;
@@ -149,11 +149,11 @@ public class CSOpenCutscene : SingleScript<CSOpenCutscene>
 
     private void CreateWorld()
     {
-        Transform zoomout = _mmItem.modelTransfom.Find("Levels");
+        Transform levelsRoot = _mmItem.modelTransfom.Find("Levels");
         // Child names are expected as one prefix character plus a 1-based number, e.g. "L25" maps
         // to key 24; a name without a number makes int.Parse throw, and a repeated number makes
         // Add throw.
-        foreach (Transform t in zoomout)
+        foreach (Transform t in levelsRoot)
         {
             int i = int.Parse(t.name.Remove(0, 1)) - 1;
             _levelItemsRoots.Add(i, t);
@@ -165,7 +165,7 @@ public class CSOpenCutscene : SingleScript<CSOpenCutscene>
 
         // Indexes come from the child names, so the numbering must run 1..childCount with no gaps
         // or the array write goes out of range.
-        _levelItems = new GameObject[zoomout.childCount];
+        _levelItems = new GameObject[levelsRoot.childCount];
         foreach (int i in _levelItemsRoots.Keys)
         {
             _levelItems[i] = Instantiate(levelItemPrefab, _levelItemsRoots[i].position, Quaternion.identity) as GameObject;
@@ -193,11 +193,11 @@ public class CSOpenCutscene : SingleScript<CSOpenCutscene>
 		InputManager.instance.SetEnable(true);
 		
 		
-		GameObject replayItem = (GameObject)Instantiate(Resources.Load("Prefabs/LevelItemSelector", typeof(GameObject)), new Vector3 (351.3416f, 77.94348f, 52.524f), Quaternion.Euler(0, -90, -90));
+		Instantiate(Resources.Load("Prefabs/LevelItemSelector", typeof(GameObject)), new Vector3 (351.3416f, 77.94348f, 52.524f), Quaternion.Euler(0, -90, -90));
 		
 		GamepadController.GamePadButtonsInput_Event += GamepadButtonsHandler;
 		 
-		 GameObject hintsItem = Instantiate(Resources.Load("Prefabs/GamepadHints/CutsceneMenu"),new Vector3(0.0f, 0.0f, 0.0f), Quaternion.Euler(270, 0, 0)) as GameObject;
+		 Instantiate(Resources.Load("Prefabs/GamepadHints/CutsceneMenu"),new Vector3(0.0f, 0.0f, 0.0f), Quaternion.Euler(270, 0, 0));
 		
 
 		
@@ -220,8 +220,7 @@ public class CSOpenCutscene : SingleScript<CSOpenCutscene>
 	
 	 private void GamepadButtonsHandler(GamepadButtonState state)
     { 
-        GamepadButtonControl btnType = state.control;
-            switch (btnType)
+            switch (state.control)
             {
                 case GamepadButtonControl.BUTTON_DOWN:
                     if (state.pressed == GamepadPressState.BEGIN)

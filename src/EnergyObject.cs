@@ -100,13 +100,13 @@ public class EnergyObject : BeamReciever
 		if (PlayerProfile.GetAllLevelsForWorld(currentWorld).All(level => level.flyHarvested))
 		{
 			SingleScript<AchievementsManager>.instance.AchievementDone("AchAllEnergyWorld" + currentWorld);			
-			bool[] arr = new bool[5];
-			for (int i = 0; i < 5; i++)
+			bool[] worldsDone = new bool[PlayerProfile.WORLDS_AMOUNT];
+			for (int i = 0; i < PlayerProfile.WORLDS_AMOUNT; i++)
 			{
-				arr[i] = SingleScript<AchievementsManager>.instance.IsAchievementDone("AchAllEnergyWorld" + i);
+				worldsDone[i] = SingleScript<AchievementsManager>.instance.IsAchievementDone("AchAllEnergyWorld" + i);
 			}
 			
-			if (arr.All(b => b))
+			if (worldsDone.All(b => b))
 			{
 				SingleScript<AchievementsManager>.instance.AchievementDone("AchAllEnergy");
 			}

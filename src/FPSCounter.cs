@@ -10,7 +10,7 @@ public class FPSCounter : MonoBehaviour
 
     private GUIStyle _style;
     private string _text;
-    private int _level;
+    private int _fillrate;
     private float _resolution;
     
     private void Awake()
@@ -49,7 +49,7 @@ public class FPSCounter : MonoBehaviour
     
     private void OnGUI()
     {
-        GUI.Label(new Rect(0f, 0f, 100f, 50f), _text + "\nFillrate " + _level + "\nRes " + _resolution, _style);
+        GUI.Label(new Rect(0f, 0f, 100f, 50f), _text + "\nFillrate " + _fillrate + "\nRes " + _resolution, _style);
     }
     
     private void GetLevel()
@@ -57,58 +57,58 @@ public class FPSCounter : MonoBehaviour
        
         // A negative fill rate means the device did not report one, so an estimate is built from
         // shader level, cores and video memory.
-        int moreBetter = SystemInfo.graphicsPixelFillrate;
+        int fillrate = SystemInfo.graphicsPixelFillrate;
         int shaderLevel = SystemInfo.graphicsShaderLevel;
         int memorySize = SystemInfo.graphicsMemorySize;
         int processorCount = SystemInfo.processorCount;
 
         
-        if (moreBetter < 0)
+        if (fillrate < 0)
         {
             if (shaderLevel < 10)
             {
-                moreBetter = 1000;
+                fillrate = 1000;
             }
             else if (shaderLevel < 20)
             {
-                moreBetter = 1300;
+                fillrate = 1300;
             }
             else if (shaderLevel < 30)
             {
-                moreBetter = 2000;
+                fillrate = 2000;
             }
             else
             {
-                moreBetter = 3000;
+                fillrate = 3000;
             }
 
             if (processorCount >= 6)
             {
-                moreBetter *= 3;
+                fillrate *= 3;
             }
             else if (processorCount >= 3)
             {
-                moreBetter *= 2;
+                fillrate *= 2;
             }
             else if (processorCount == 1)
             {
-                moreBetter /= 2;
+                fillrate /= 2;
             }
 
             if (memorySize >= 512)
             {
-                moreBetter *= 2;
+                fillrate *= 2;
             }
             else if (memorySize <= 128 && memorySize > 64)
             {
-                moreBetter /= 2;
+                fillrate /= 2;
             }
             else if (memorySize <= 64)
             {
-                moreBetter /= 4;
+                fillrate /= 4;
             }
         }
-        _level = moreBetter;
+        _fillrate = fillrate;
         // Geometric mean of width and height, e.g. 1280x720 gives about 960.
         _resolution = Mathf.Sqrt(Screen.width * Screen.height);
         

@@ -96,7 +96,7 @@ public class FireflyController : InputListener
 		// Register touch events.		
 		InputManager.instance.TouchEnded_Event += TouchEndedHandler;
 		InputManager.instance.TouchMoved_Event += TouchMovedHandler;
-		InputManager.instance.TouchStationary_Event += TouchStateHandler;
+		InputManager.instance.TouchStationary_Event += TouchStationaryHandler;
 
 		_haloProxy = gameObject.GetComponent<HaloProxy>();
 		_haloProxy.Setup(haloProxyParams);
@@ -146,8 +146,7 @@ public class FireflyController : InputListener
 		StartCoroutine("showCor");
 		_haloProxy.GlowUp();
 
-		Vector3 fireflyPos = _camera.WorldToScreenPoint(transform.position);
-		_offsetFromCamera = fireflyPos.z;
+		_offsetFromCamera = _camera.WorldToScreenPoint(transform.position).z;
 
 		_isTouched = true;
 
@@ -172,7 +171,7 @@ public class FireflyController : InputListener
 		// Delete from events.		
 		InputManager.instance.TouchEnded_Event -= TouchEndedHandler;
 		InputManager.instance.TouchMoved_Event -= TouchMovedHandler;
-		InputManager.instance.TouchStationary_Event -= TouchStateHandler;
+		InputManager.instance.TouchStationary_Event -= TouchStationaryHandler;
 
 		// Restores touches on the selected listener, which BeginManipulation had turned off.
 		if (InputManager.instance.currentActivated != null)
@@ -226,8 +225,7 @@ public class FireflyController : InputListener
 	{
 		if (!_isMoving && !isMovingToSpawn)
 		{
-			Vector3 fireflyPos = _camera.WorldToScreenPoint(transform.position);
-			_offsetFromCamera = fireflyPos.z;
+			_offsetFromCamera = _camera.WorldToScreenPoint(transform.position).z;
 
 			energyLabel.gameObject.SetActive(true);
 
@@ -280,8 +278,7 @@ public class FireflyController : InputListener
 	{
 		if (_isTouched)
 		{
-			Vector3 temp = _camera.ScreenToWorldPoint(new Vector3(t.position.x, t.position.y, _offsetFromCamera));
-			Manipulate(temp);
+			Manipulate(_camera.ScreenToWorldPoint(new Vector3(t.position.x, t.position.y, _offsetFromCamera)));
 		}
 	}
 
@@ -323,7 +320,7 @@ public class FireflyController : InputListener
 		}
 	}
 
-	private void TouchStateHandler(iPhoneTouch t)
+	private void TouchStationaryHandler(iPhoneTouch t)
 	{
 		if (_isTouched)
 		{
@@ -354,12 +351,12 @@ public class FireflyController : InputListener
 	{
 		_isMoving = true;	
 
-		Vector3 casha = transform.position;
+		Vector3 startPos = transform.position;
 		// Done when the distance travelled reaches the starting distance, which also ends a
 		// zero-length move right away.
 		float fullPath = (targetPos - transform.position).magnitude;
 
-		while((transform.position - casha).magnitude < fullPath)
+		while((transform.position - startPos).magnitude < fullPath)
 		{
 			UpdatePosition(Vector3.MoveTowards(transform.position, targetPos, Time.deltaTime * MOVE_SPEED));
 			yield return null;

@@ -80,9 +80,9 @@ public class GameGUI : SingleScript<GameGUI>
         _spawner.OnTouchUp();
     }
 
-    public void HideFirefly(bool flag)
+    public void HideFirefly(bool hide)
     {
-        fireflyIcon.SetActive(!flag);
+        fireflyIcon.SetActive(!hide);
     }
 
     public void ShowReminder()
@@ -106,8 +106,7 @@ public class GameGUI : SingleScript<GameGUI>
     private void GamepadButtonsHandler(GamepadButtonState state)
     { 
         GamepadPressState pressState = state.pressed;
-        GamepadButtonControl btnType = state.control;
-        switch (btnType)
+        switch (state.control)
         {
             case GamepadButtonControl.BUTTON_UP:
                 if (pressState == GamepadPressState.BEGIN)

@@ -97,7 +97,7 @@ public class GamepadController : SingleScript<GamepadController>
     public static List<GamepadAxisState> curAxisInput = new List<GamepadAxisState>();
     public static List<GamepadAxisState> prevAxisInput = new List<GamepadAxisState>();
 
-    private Vector2 _analogDir = Vector3.zero;
+    private Vector2 _analogDir = Vector2.zero;
     private float axisInput;
 
     public static bool isGamepadConnected

@@ -8,16 +8,16 @@ public class GuiScroll : CustomBehaviour
     public Transform endGag;
     public bool playOnAwake = true;
 
-    private readonly float TOUCH_SPEED = 40f;
+    private readonly float AUTO_SCROLL_SPEED = 40f;
     private readonly float INERTIA_SPEED_FACTOR = 0.4f;
     private readonly float SMOOTH_TIME_LIMIT = 0.7f;
     private readonly float BACK_SPEED_FACTOR = 5f;
 
     private System.Action<iPhoneTouch>[] _callbacks;
-    private Vector2 _prevTyc;
+    private Vector2 _prevTouchPos;
     private Vector2 _lastDelta;
 
-    private float TOUCH_SCROLL_FACTOR;
+    private float _touchScrollFactor;
     private float _curScrollFactor;
 
     /// <summary>
@@ -29,7 +29,7 @@ public class GuiScroll : CustomBehaviour
     {
         // Scales the touch delta by screen height so one full-height swipe moves the list about
         // 400 units on any device.
-        TOUCH_SCROLL_FACTOR = 400f/Screen.height;
+        _touchScrollFactor = 400f/Screen.height;
 
         // One callback per touch phase, indexed by the phase's numeric value; Ended and Canceled
         // both finish the drag.
@@ -40,7 +40,7 @@ public class GuiScroll : CustomBehaviour
             {
                 case 0: _callbacks[i] = OnTouch; break;
                 case 1: _callbacks[i] = OnMove; break;
-                case 2: _callbacks[i] = OnStat; break;
+                case 2: _callbacks[i] = OnStationary; break;
 
                 //Вот два последних, если что:
                 case 3: _callbacks[i] = OnUp; break;
@@ -56,7 +56,7 @@ public class GuiScroll : CustomBehaviour
     {
         if (playOnAwake)
         {
-            StartCoroutine(Scroll(TOUCH_SPEED));
+            StartCoroutine(Scroll(AUTO_SCROLL_SPEED));
         }
     }
 
@@ -64,15 +64,15 @@ public class GuiScroll : CustomBehaviour
     {
         if (Input.touchCount == 1)
         {
-            iPhoneTouch _t = Input.touches[0].ToEmulTouch(_prevTyc);
-            _callbacks[(int)_t.phase].Invoke(_t);
-            _prevTyc = _t.position;
+            iPhoneTouch touch = Input.touches[0].ToEmulTouch(_prevTouchPos);
+            _callbacks[(int)touch.phase].Invoke(touch);
+            _prevTouchPos = touch.position;
         }
     }
 
     private void OnTouch(iPhoneTouch t)
     {
-        _curScrollFactor = TOUCH_SCROLL_FACTOR;
+        _curScrollFactor = _touchScrollFactor;
         StopAllCoroutines();
     }
 
@@ -82,7 +82,7 @@ public class GuiScroll : CustomBehaviour
         Move(shift);
     }
 
-    private void OnStat(iPhoneTouch t) { }
+    private void OnStationary(iPhoneTouch t) { }
 
     private void OnDestroy()
     {
@@ -104,11 +104,11 @@ public class GuiScroll : CustomBehaviour
             }
             // Past an edge the drag is damped: 10 units beyond the border gives a quarter of the
             // normal factor.
-            _curScrollFactor = TOUCH_SCROLL_FACTOR / (1 + distToCurBorder * 0.3f);
+            _curScrollFactor = _touchScrollFactor / (1 + distToCurBorder * 0.3f);
         }
         else
         {
-            _curScrollFactor = TOUCH_SCROLL_FACTOR;
+            _curScrollFactor = _touchScrollFactor;
         }
         transform.position += new Vector3(0, 0, shift * _curScrollFactor);
     }
@@ -139,17 +139,15 @@ public class GuiScroll : CustomBehaviour
                   
                     if (pressState == GamepadPressState.BEGIN)
                     {
-                        _curScrollFactor = TOUCH_SCROLL_FACTOR;
+                        _curScrollFactor = _touchScrollFactor;
                         StopAllCoroutines();
                     }
 
                     if (pressState == GamepadPressState.PRESSED)
                     {
-                        float shiftz;
                         // Stick input is scaled by frame time so scroll speed does not depend on
                         // frame rate; y is negated to match touch direction.
-                        shiftz = direction.y * Time.deltaTime * 500;
-                        Move (-shiftz);
+                        Move (-direction.y * Time.deltaTime * 500);
                     }
 
                     if (pressState == GamepadPressState.END)
@@ -177,17 +175,17 @@ public class GuiScroll : CustomBehaviour
 
     private IEnumerator MoveInertion()
     {
-        float magnitud = Mathf.Abs(_lastDelta.y);
+        float glideDuration = Mathf.Abs(_lastDelta.y);
         // Glide length is the release delta in seconds, capped at 0.7, with speed falling linearly
         // to zero.
-        if (magnitud > SMOOTH_TIME_LIMIT)
+        if (glideDuration > SMOOTH_TIME_LIMIT)
         {
-            magnitud = SMOOTH_TIME_LIMIT;
+            glideDuration = SMOOTH_TIME_LIMIT;
         }
         float t = 0f;
-        while (t < magnitud)
+        while (t < glideDuration)
         {
-            transform.position += new Vector3(0, 0, (1 - t / magnitud) * INERTIA_SPEED_FACTOR * _lastDelta.y);
+            transform.position += new Vector3(0, 0, (1 - t / glideDuration) * INERTIA_SPEED_FACTOR * _lastDelta.y);
             if (!isInBounds)
             {
                 // Outside the bounds the glide time grows faster so the overshoot ends sooner,

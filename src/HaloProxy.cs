@@ -30,19 +30,19 @@ public class HaloProxy : CustomBehaviour
 	
 	private LevelObject 			_owner;
 
-	public void Setup( HaloProxyParams p )
+	public void Setup( HaloProxyParams haloParams )
 	{
 		// The render node is created once; later calls only change aspect and the cached params.
 		if (_haloRenderNode == null)
 		{
 			_haloRenderNode = new RectangularRenderNode(transform.position);
-			_currentSize = p.initialSize;
+			_currentSize = haloParams.initialSize;
 			_haloRenderNode.SetSize(_currentSize);
 			_haloRenderNode.SetDirection(transform.forward);
 		}
-		_haloRenderNode.SetAspect(p.aspect);
+		_haloRenderNode.SetAspect(haloParams.aspect);
 		
-		_cachedParams = p;
+		_cachedParams = haloParams;
 	}
 	
 	private void OnDestroy()
@@ -77,9 +77,9 @@ public class HaloProxy : CustomBehaviour
 		_haloRenderNode.SetDirection( dir );
 	}
 
-	public void UpdateParams( HaloProxyParams p )
+	public void UpdateParams( HaloProxyParams haloParams )
 	{
-		_cachedParams = p;
+		_cachedParams = haloParams;
 		_paramsIsUpdated = true;
 	}	
 

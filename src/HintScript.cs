@@ -9,16 +9,16 @@ public class HintScript : MonoBehaviour
         // Each child TextMesh's GameObject name is its locale key; texts refresh whenever the
         // language changes.
         _texts = GetComponentsInChildren<TextMesh>();
-        LocaleManager.LanguageChange_Event += UpdTexta;
-        UpdTexta();
+        LocaleManager.LanguageChange_Event += UpdateTexts;
+        UpdateTexts();
     }
 
     private void OnDestroy()
     {
-        LocaleManager.LanguageChange_Event -= UpdTexta;
+        LocaleManager.LanguageChange_Event -= UpdateTexts;
     }
 
-    private void UpdTexta()
+    private void UpdateTexts()
     {
         foreach (TextMesh t in _texts)
         {

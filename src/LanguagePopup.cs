@@ -44,10 +44,9 @@ public class LanguagePopup : PopupBase
     {
         if (_cashedLang != LocaleManager.CurLang)
         {
-            var name = "Change language";
             var parameters = new Dictionary<string, string> { { "SET_TO:", LocaleManager.CurLang } };
 
-            AnalyticsManager.LogEventWithArgs(name, parameters);
+            AnalyticsManager.LogEventWithArgs("Change language", parameters);
         }
     }
 

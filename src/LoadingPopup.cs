@@ -8,14 +8,14 @@ public class LoadingPopup : PopupBase
     public Animation animModel;
 
     /// <summary>
-    /// rate is a 0..1 fraction; with a 2-second clip, a rate of 0.25 parks the clip at 0.5 seconds,
-    /// and speed 0 keeps it there.
+    /// progress is a 0..1 fraction; with a 2-second clip, a progress of 0.25 parks the clip at 0.5
+    /// seconds, and speed 0 keeps it there.
     /// </summary>
-    public void SetProgress(float rate)
+    public void SetProgress(float progress)
     {
         animModel["Progress"].enabled = true;
         animModel["Progress"].speed = 0f;
-        animModel["Progress"].time = animModel["Progress"].length * rate;
+        animModel["Progress"].time = animModel["Progress"].length * progress;
         animModel.Blend("Progress");
     }
 }

@@ -73,17 +73,17 @@ public class MainMenuLevelItem : InputListener
 		SetSelectorVisible(false);
 	}
 	
-	public void SetSelectorVisible(bool state)
+	public void SetSelectorVisible(bool visible)
 	{
 		if(selector == null)
 		{
 			LoadSelector();
 		}		
-		selector.SetActive(state);
+		selector.SetActive(visible);
 		
 	    // The shared marker may still sit on the previously selected item, so it is moved here
 	    // each time it is shown.
-	    if(state) 
+	    if(visible) 
 			selector.transform.position = this.transform.position;
 	}	
 	
@@ -113,9 +113,9 @@ public class MainMenuLevelItem : InputListener
 			{
 				// Star anchors are found by name under the parent, e.g. parent "L05" gives
 				// "L05_S01" to "L05_S03".
-				string name = root.name + "_S" + (star + 1).ToString("00");
+				string anchorName = root.name + "_S" + (star + 1).ToString("00");
 				
-				Transform starRoot = root.FindChild(name);
+				Transform starRoot = root.FindChild(anchorName);
 				
 				if(starRoot != null)
 				{

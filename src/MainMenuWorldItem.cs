@@ -36,10 +36,10 @@ public class MainMenuWorldItem : CustomBehaviour
 	public CameraBounds bounds { get; private set; }
 
 	public Vector3 remoteness {
-    get { return new Vector3(transform.position.x, 0f, 1133); }
+    get { return new Vector3(transform.position.x, CameraController.Y_POS_REMOTENESS, CameraController.Z_POS_REMOTENESS); }
   }
   public Vector3 proximity {
-    get { return new Vector3(transform.position.x, 0f, 550f); }
+    get { return new Vector3(transform.position.x, 0f, CameraController.Z_POS_ZOOM_MAX); }
   }
 
 	void Awake()
@@ -79,11 +79,11 @@ public class MainMenuWorldItem : CustomBehaviour
 	{
 		// Always 25 levels. ParseWorld must run first, and Levels needs at least 25 children, or
 		// indexing throws.
-		_levelItems = new MainMenuLevelItem[25];
+		_levelItems = new MainMenuLevelItem[PlayerProfile.LEVEL_PER_WORLD_AMOUNT];
 
 		string path = MainMenuManager.GetPath();
 
-		for (int i = 0; i < 25; i++)
+		for (int i = 0; i < PlayerProfile.LEVEL_PER_WORLD_AMOUNT; i++)
 		{
 			var itemName = "LevelItem_" + (i + 1);
 			var pos = _levelItemsRoots[i].position;
@@ -99,8 +99,8 @@ public class MainMenuWorldItem : CustomBehaviour
 			{
 				// A fly pickup appears only on unlocked levels whose fly isn't harvested. It is
 				// parented to the level item, so it goes with it.
-				var hi = Instantiate(Resources.Load("Prefabs/Fly"), pos, Quaternion.identity) as GameObject;
-				hi.transform.parent = _levelItems[i].transform;
+				var fly = Instantiate(Resources.Load("Prefabs/Fly"), pos, Quaternion.identity) as GameObject;
+				fly.transform.parent = _levelItems[i].transform;
 			}
 		}
 	}
@@ -163,7 +163,7 @@ public class MainMenuWorldItem : CustomBehaviour
 
 	public void SwitchLevelsOn()
 	{
-		for (int i = 0; i < 25; i++)
+		for (int i = 0; i < PlayerProfile.LEVEL_PER_WORLD_AMOUNT; i++)
 		{
 			// Unlock state comes from the profile, not from SetLevelState, and locked levels stay
 			// disabled.
@@ -178,7 +178,7 @@ public class MainMenuWorldItem : CustomBehaviour
 
 	public void SwitchLevelsOff()
 	{
-		for ( int i = 0; i < 25; i++ )
+		for ( int i = 0; i < PlayerProfile.LEVEL_PER_WORLD_AMOUNT; i++ )
 		{
 			_levelItems[i].collider.enabled = false;
 			_levelItems[i].levelInfo.SetActive(false);

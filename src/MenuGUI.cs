@@ -98,7 +98,6 @@ public class MenuGUI : SingleScript<MenuGUI>
 
   void GamepadAxisHandler(GamepadAxisState ctrl)
   {
-    Vector2 dir = ctrl.direction;
     GamepadPressState state = ctrl.pressed;
 
     switch (ctrl.control)

@@ -40,9 +40,9 @@ public class PelnevikButton : CustomBehaviour
     /// </summary>
     public void Awake()
     {
-        Transform[] ar = transform.GetAllChildren();
-        buttonOff = (from x in ar where x.name == "button_body" select x).First().gameObject;
-        buttonOn = (from x in ar where x.name == "button_body_ON" select x).First().gameObject;
+        Transform[] children = transform.GetAllChildren();
+        buttonOff = (from x in children where x.name == "button_body" select x).First().gameObject;
+        buttonOn = (from x in children where x.name == "button_body_ON" select x).First().gameObject;
 
         // The selector is optional and starts hidden until the button is selected by gamepad.
         Transform selTransform = transform.FindChild("button_selector");
@@ -115,9 +115,9 @@ public class PelnevikButton : CustomBehaviour
         if (notSelectableByGamepad) {
             return;
         }
-        PelnevikButton emButton = PopupManager.selectedButton;
-        if (emButton != null) {
-            emButton.Deselect();
+        PelnevikButton previousButton = PopupManager.selectedButton;
+        if (previousButton != null) {
+            previousButton.Deselect();
         }
         PopupManager.selectedButton = this;
         SetSelectorVisible(true);        

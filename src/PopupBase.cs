@@ -102,16 +102,16 @@ public abstract class PopupBase : CustomBehaviour
         var buttons = transform.GetComponentsInChildren<PelnevikButton>();
         if (buttons != null && buttons.Length > 0)
         {
-            var defaultButton = 0;
+            var defaultIndex = 0;
             for (var i = 0; i < buttons.Length; i++)
             {
                 if (buttons[i].selectedByGamepadBtDefault)
                 {
-                    defaultButton = i;
+                    defaultIndex = i;
                     break;
                 }
             }
-            buttons[defaultButton].Select();
+            buttons[defaultIndex].Select();
         }
         else
         {

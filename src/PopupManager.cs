@@ -74,8 +74,8 @@ public class PopupManager : NonScriptableSingleton<PopupManager>
 		position.y += _activePopups.Count * _stepHeight;		
 		// The prefab is loaded by the enum's name, so every PopupTypes value needs a matching
 		// prefab under Prefabs/Popups.
-		GameObject wnd = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Popups/" + popupType), position, Quaternion.identity);
-		PopupBase popup = wnd.GetComponent<PopupBase>();
+		GameObject popupObject = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Popups/" + popupType), position, Quaternion.identity);
+		PopupBase popup = popupObject.GetComponent<PopupBase>();
 		popup.Open(withFade);
 		
 		// The popup is pushed only after Open runs, so code inside Open that reads isPopup or
@@ -175,7 +175,7 @@ public class PopupManager : NonScriptableSingleton<PopupManager>
 		if(!isPopup)
 			return;
 		
-			Vector2 direct = ctrl.direction;
+			Vector2 direction = ctrl.direction;
 			
 			GamepadPressState pressed = ctrl.pressed;		
 			switch(ctrl.control)
@@ -186,7 +186,7 @@ public class PopupManager : NonScriptableSingleton<PopupManager>
 						{
 							// Only the press start moves the selection, so holding the pad moves
 							// one step.
-							this.currentPopup.SelectNextButton(direct.normalized);
+							this.currentPopup.SelectNextButton(direction.normalized);
 						}
 					}
 					break;
@@ -195,7 +195,7 @@ public class PopupManager : NonScriptableSingleton<PopupManager>
 					{
 						if(pressed == GamepadPressState.BEGIN && this.isPopup)
 						{
-						this.currentPopup.SelectNextButton (direct.normalized);
+						this.currentPopup.SelectNextButton (direction.normalized);
 						}
 					}
 					break;

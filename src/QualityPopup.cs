@@ -11,13 +11,13 @@ public class QualityPopup : PopupBase
     public GameObject[] CheckButtons;
     private CheckButton[] _buttons;
 
-    private HardwareLevel _curlevel;
+    private HardwareLevel _levelAtOpen;
 
     public override void BuildGUI()
     {
         // The level at open is recorded so that closing without a change does not trigger a
         // reload.
-        _curlevel = Platform.hardwareLevel;
+        _levelAtOpen = Platform.hardwareLevel;
 
         text.text = LocaleManager.GetText("settings");
 
@@ -37,13 +37,12 @@ public class QualityPopup : PopupBase
     {
         // Popups are closed first, then the menu scene reloads in place; any other scene goes back
         // to the opening scene.
-        if (_curlevel != Platform.hardwareLevel)
+        if (_levelAtOpen != Platform.hardwareLevel)
         {
             PopupManager.instance.CloseAll();
-            string name = "Change graphics";
             var parameters = new Dictionary<string, string> { { "SET_TO:", Platform.hardwareLevel.ToString() } };
 
-            AnalyticsManager.LogEventWithArgs(name, parameters);
+            AnalyticsManager.LogEventWithArgs("Change graphics", parameters);
 
             if (Application.loadedLevelName == "MenuScene")
             {

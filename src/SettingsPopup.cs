@@ -22,10 +22,10 @@ public class SettingsPopup : PopupBase
 			disablieds[i].SetActive(false);
 			Destroy(disablieds[i]);
 		}
-		Vector3 posR = new Vector3(0, transform.position.y - 10, 0);
+		Vector3 buttonPos = new Vector3(0, transform.position.y - 10, 0);
 		// Builds a replacement button under the first child and points it at this popup so its
 		// presses come back here.
-		GameObject btn = (GameObject)Instantiate(Resources.Load("Android/q_button"), posR, Quaternion.Euler(270, 180, 0));
+		GameObject btn = (GameObject)Instantiate(Resources.Load("Android/q_button"), buttonPos, Quaternion.Euler(270, 180, 0));
 		btn.transform.parent = transform.GetChild(0);
 		btn.GetComponent<PelnevikButton>().target = gameObject;
 		
@@ -90,8 +90,8 @@ public class SettingsPopup : PopupBase
 		_configureButton(musicButtonOn, musicButtonOff, _musicEnable);
 		AnalyticsManager.LogEventSimple("Switch music state - " + (_musicEnable ? "on" : "off"));
 		SoundManager.SwitchMusic(_musicEnable);
-		// Switching music back on also starts the "Epic" track, because SwitchMusic alone is not
-		// shown to restart playback.
+		// Switching music back on also starts the "Epic" track, because SwitchMusic only
+		// saves the setting and does not restart playback.
 		if(_musicEnable){
 			SoundManager.PlayMusic("Epic");
 		}

@@ -92,18 +92,18 @@ public class WinPopup : PopupBase
 		NonScriptableSingleton<ScoreManager>.instance.UpdateScore(currWorldKey);
 		// Checked only when five worlds are completed: every level of all 5 worlds, 25 each, must
 		// score at least 500 from time plus stars.
-		if(!SingleScript<AchievementsManager>.instance.IsAchievementDone("AchMegaScore") && PlayerProfile.CompletedWorlds==5){
-			bool[] wds=new bool[5];
-			int[] allSc = new int[25];
-			for(int j=0;j<5;j++){
-				for(int i=0; i< 25; i++){
-					allSc[i] = (int)(ScoreManager.GetScoreForTime(NonScriptableSingleton<PlayerProfile>.instance[j][i].time, j, i)+ScoreManager.GetScoreForStars(NonScriptableSingleton<PlayerProfile>.instance[j][i].gotStars));
+		if(!SingleScript<AchievementsManager>.instance.IsAchievementDone("AchMegaScore") && PlayerProfile.CompletedWorlds==PlayerProfile.WORLDS_AMOUNT){
+			bool[] worldsHighScore=new bool[PlayerProfile.WORLDS_AMOUNT];
+			int[] levelScores = new int[PlayerProfile.LEVEL_PER_WORLD_AMOUNT];
+			for(int j=0;j<PlayerProfile.WORLDS_AMOUNT;j++){
+				for(int i=0; i< PlayerProfile.LEVEL_PER_WORLD_AMOUNT; i++){
+					levelScores[i] = (int)(ScoreManager.GetScoreForTime(NonScriptableSingleton<PlayerProfile>.instance[j][i].time, j, i)+ScoreManager.GetScoreForStars(NonScriptableSingleton<PlayerProfile>.instance[j][i].gotStars));
 				}
-				// allSc is overwritten for each world before this test, so each wds entry covers
-				// one world only.
-				wds[j]=allSc.All((int s)=>s>=500);
+				// levelScores is overwritten for each world before this test, so each
+				// worldsHighScore entry covers one world only.
+				worldsHighScore[j]=levelScores.All((int s)=>s>=500);
 			}
-			if(wds.All((bool y)=>y)){
+			if(worldsHighScore.All((bool y)=>y)){
 				SingleScript<AchievementsManager>.instance.AchievementDone("AchMegaScore");				
 			}
 		}
@@ -217,7 +217,6 @@ public class WinPopup : PopupBase
 	{
 		float time = SingleScript<GameManager>.instance.playTime;
 		float score = ScoreManager.GetScoreForTime(time, PlayerProfile.currentLevel);
-		float starScore = scoreForStar;
 		// Time score shown is capped at 300, so this count-up lasts at most 2 seconds.
 		if(score > 300){
 			score = 300;
@@ -237,12 +236,12 @@ public class WinPopup : PopupBase
 				// toward zero at the same rate.
 				float factor = curScore  /score;
 				firstRowRight.text = (time - time*factor).GetTimeStringFromSeconds();
-				secondRow.text = ((int)(starScore+ curScore)).ToString();
+				secondRow.text = ((int)(scoreForStar+ curScore)).ToString();
 				yield return null;
 			}
 			else{
 				firstRowRight.text = "0:0";
-				secondRow.text = ((int)(starScore+ score)).ToString();
+				secondRow.text = ((int)(scoreForStar+ score)).ToString();
 				SoundManager.StopSound(this, "ScoreCount");
 				StartCoroutine(ShowTotalScore());
 				yield break;
