@@ -327,7 +327,7 @@ public static class Device
 	{
 		StringBuilder s = new StringBuilder();
 		foreach (PelnevikButton b in buttons)
-			s.Append(" " + b.name + (cam != null ? Screen2(cam, b.transform.position) : ""));
+			s.Append(" " + b.name + (cam != null ? ScreenPosition(cam, b.transform.position) : ""));
 		return s.ToString();
 	}
 
@@ -368,7 +368,7 @@ public static class Device
 				what += " <selected>";
 			if (level != null)
 				what = "level " + (go.GetComponentInParent<MainMenuWorldItem>().number + 1) + "-" + go.name.Replace("LevelItem_", "") + " " + level.levelState + " stars " + level.GetStarsCount() + (MainMenuLevelItem.selector != null && MainMenuLevelItem.selector.activeInHierarchy && MainMenuLevelItem.selector.transform.position == go.transform.position ? " <selected>" : "");
-			s.AppendLine("  " + what + Screen2(cam, go.transform.position));
+			s.AppendLine("  " + what + ScreenPosition(cam, go.transform.position));
 			count++;
 		}
 		if (closed > 0)
@@ -376,7 +376,7 @@ public static class Device
 		return s.ToString();
 	}
 
-	private static string Screen2(Camera cam, Vector3 position)
+	private static string ScreenPosition(Camera cam, Vector3 position)
 	{
 		Vector3 p = cam.WorldToScreenPoint(position);
 		return " (" + Math.Round(p.x) + "," + Math.Round(p.y) + ")";

@@ -1068,12 +1068,12 @@ public class CameraController : SingleScript<CameraController>
         // second, and never less than one unit a second, so it gets back even to the first or last
         // world. The loop ends as soon as x is back within the world range, not on the world
         // point itself.
-        float factor = (_oldWorldPos - transform.position.x)*WORLD_BACK_SCROLL_SPEED;
+        float speed = (_oldWorldPos - transform.position.x)*WORLD_BACK_SCROLL_SPEED;
 
         while (transform.position.x > 0 || transform.position.x < MainMenuManager.instance.lastWorld.remoteness.x)
         {
-            transform.position += new Vector3(factor*Time.deltaTime, 0, 0);
-            factor = (_oldWorldPos - transform.position.x)*WORLD_BACK_SCROLL_SPEED + Mathf.Sign(_oldWorldPos - transform.position.x);   
+            transform.position += new Vector3(speed*Time.deltaTime, 0, 0);
+            speed = (_oldWorldPos - transform.position.x)*WORLD_BACK_SCROLL_SPEED + Mathf.Sign(_oldWorldPos - transform.position.x);   
             
             yield return null;
         }

@@ -539,10 +539,10 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 		// A turn of more than 90° between successive moves starts a new gesture by resetting the
 		// cache.
 		if ( _tickCounter > 1 ) {
-			Vector2 d1 = _cachedTouches[_tickCounter-1] - _cachedTouches[_tickCounter-2];
-			Vector2 d2 = touchPos - _cachedTouches[_tickCounter-1];
+			Vector2 prevStep = _cachedTouches[_tickCounter-1] - _cachedTouches[_tickCounter-2];
+			Vector2 step = touchPos - _cachedTouches[_tickCounter-1];
 
-			if (Vector2.Angle( d1, d2 ) > 90f) {
+			if (Vector2.Angle( prevStep, step ) > 90f) {
 				_tickCounter = 0;
 				_isFullCached = false;
 			}

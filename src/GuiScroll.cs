@@ -204,24 +204,24 @@ public class GuiScroll : CustomBehaviour
 
     private IEnumerator MoveBack()
     {
-        float factor;
-        Transform tr;
+        float speed;
+        Transform border;
         if (transform.position.z < 0f)
         {
             // Speed is proportional to the distance from the border, so the return eases out as it
             // nears it; it never drops below one unit a second, so the border is reached.
-            factor = -transform.position.z * BACK_SPEED_FACTOR;
-            tr = transform;
+            speed = -transform.position.z * BACK_SPEED_FACTOR;
+            border = transform;
         }
         else
         {
-            factor = -endGag.position.z * BACK_SPEED_FACTOR;
-            tr = endGag;
+            speed = -endGag.position.z * BACK_SPEED_FACTOR;
+            border = endGag;
         }
         while (!isInBounds)
         {
-            transform.position += new Vector3(0, 0, factor * Time.deltaTime);
-            factor = -tr.position.z * BACK_SPEED_FACTOR - Mathf.Sign(tr.position.z);
+            transform.position += new Vector3(0, 0, speed * Time.deltaTime);
+            speed = -border.position.z * BACK_SPEED_FACTOR - Mathf.Sign(border.position.z);
             yield return null;
         }
     }

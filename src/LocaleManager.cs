@@ -59,10 +59,10 @@ public static class LocaleManager
 		TextAsset asset = Resources.Load("Locale/" + code) as TextAsset;
 		foreach (string line in asset.text.Split('\n'))
 		{
-			int eq = line.IndexOf('=');
-			if (eq > 0)
+			int equalsIndex = line.IndexOf('=');
+			if (equalsIndex > 0)
 			{
-				_texts[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).TrimEnd('\r').Replace("\\n", "\n");
+				_texts[line.Substring(0, equalsIndex).Trim()] = line.Substring(equalsIndex + 1).TrimEnd('\r').Replace("\\n", "\n");
 			}
 		}
 	}

@@ -14,7 +14,7 @@ public static class MathExt
 	/// </summary>
 	public static T GetObjectInDirection<T>(this List<T> objects, Vector2 origin, Vector2 dir) where T : Component
 	{
-		T res = null;
+		T nearest = null;
 		float minDist = 0f;
 
 		foreach (T obj in objects)
@@ -24,14 +24,14 @@ public static class MathExt
 
 			if (dist > SAME_POINT_DISTANCE && Vector2.Angle(dir, offset) <= DIRECTION_HALF_ANGLE)
 			{
-				if (res == null || dist < minDist)
+				if (nearest == null || dist < minDist)
 				{
-					res = obj;
+					nearest = obj;
 					minDist = dist;
 				}
 			}
 		}
 
-		return res;
+		return nearest;
 	}
 }
