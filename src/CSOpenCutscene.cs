@@ -9,7 +9,7 @@ using UnityEngine;
 public class CSOpenCutscene : SingleScript<CSOpenCutscene>
 {
     public GameObject cam;
-    public bool isPlaing { get; private set; }
+    public bool isPlaying { get; private set; }
     public bool isFinished { get; private set; }
     public ParticleSystem vzryv;
 
@@ -37,7 +37,7 @@ public class CSOpenCutscene : SingleScript<CSOpenCutscene>
 
 
     /// <summary>
-    /// Light maps are set to the lit state here; DefferedExplosion swaps them to the dark textures
+    /// Light maps are set to the lit state here; DeferredExplosion swaps them to the dark textures
     /// preloaded below, so both must be loaded before StartCS runs.
     /// </summary>
     private void Awake()
@@ -118,11 +118,11 @@ public class CSOpenCutscene : SingleScript<CSOpenCutscene>
     public void StartCS()
     {
 		InputManager.instance.SetEnable(false);
-        isPlaing = true;
+        isPlaying = true;
         vzryv.Play();
         StartCoroutine(BudsShut(9.3f, 0.5f));
-        StartCoroutine(DefferedRun(5.7f, DefferedSound));
-        StartCoroutine(DefferedRun(8f, DefferedExplosion));
+        StartCoroutine(DeferredRun(5.7f, DeferredSound));
+        StartCoroutine(DeferredRun(8f, DeferredExplosion));
         MoveCam();
     }
 
@@ -188,7 +188,7 @@ public class CSOpenCutscene : SingleScript<CSOpenCutscene>
     private void OnAnimEnded()
     {
         boxCollider.enabled = true;
-        isPlaing = false;
+        isPlaying = false;
         isFinished = true;
 		InputManager.instance.SetEnable(true);
 		
@@ -203,9 +203,9 @@ public class CSOpenCutscene : SingleScript<CSOpenCutscene>
 		
     }
 	
-	private void DefferedSound(){SoundManager.PlaySound("SunOff",false);}
-	private void DefferedTutor(){tutor.SetActive(true);}
-    private void DefferedExplosion()
+	private void DeferredSound(){SoundManager.PlaySound("SunOff",false);}
+	private void DeferredTutor(){tutor.SetActive(true);}
+    private void DeferredExplosion()
     {
 		
 
@@ -234,7 +234,7 @@ public class CSOpenCutscene : SingleScript<CSOpenCutscene>
             }
     }
 	
-    private IEnumerator DefferedRun(float delay, System.Action func)
+    private IEnumerator DeferredRun(float delay, System.Action func)
     {
         yield return new WaitForSeconds(delay);
         func();
@@ -268,12 +268,12 @@ public class CSOpenCutscene : SingleScript<CSOpenCutscene>
         fadeRenderer.gameObject.SetActive(true);
         // At FADE_SPEED 1 the screen reaches full black after about one second, then the first
         // level of world 0 is loaded.
-        float alfa = 0f;
+        float alpha = 0f;
         while (true)
         {
-            if (alfa < 1f)
+            if (alpha < 1f)
             {
-                fadeRenderer.material.SetColor("_Color", new Color(0, 0, 0, alfa));
+                fadeRenderer.material.SetColor("_Color", new Color(0, 0, 0, alpha));
                 yield return null;
             }
             else
@@ -284,21 +284,21 @@ public class CSOpenCutscene : SingleScript<CSOpenCutscene>
 				SceneLoader.LoadScene(SceneType.LEVEL);
                 yield break;
             }
-            alfa += Time.deltaTime * FADE_SPEED;
+            alpha += Time.deltaTime * FADE_SPEED;
         }
     }
 
     private IEnumerator FadeUp()
     {
-        float alfa = 1f;
+        float alpha = 1f;
 
-        fadeRenderer.material.SetColor("_Color", new Color(0, 0, 0, alfa));
+        fadeRenderer.material.SetColor("_Color", new Color(0, 0, 0, alpha));
 
         while (true)
         {
-            if (alfa > 0f)
+            if (alpha > 0f)
             {
-                fadeRenderer.material.SetColor("_Color", new Color(0, 0, 0, alfa));
+                fadeRenderer.material.SetColor("_Color", new Color(0, 0, 0, alpha));
                 yield return null;
             }
             else
@@ -306,7 +306,7 @@ public class CSOpenCutscene : SingleScript<CSOpenCutscene>
                 fadeRenderer.gameObject.SetActive(false);
                 yield break;
             }
-            alfa -= Time.deltaTime * FADE_SPEED;
+            alpha -= Time.deltaTime * FADE_SPEED;
         }
     }
 }

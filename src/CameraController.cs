@@ -137,7 +137,7 @@ public class CameraController : SingleScript<CameraController>
         GamepadController.GamePadAxisInput_Event -= GamepadAxisHandler;
     }
 
-    #region Tuches
+    #region Touches
 
     void TouchBeganHandler(iPhoneTouch touch, RaycastHit hit)
     {
@@ -200,7 +200,7 @@ public class CameraController : SingleScript<CameraController>
                 // The step was first computed with the old coefficients. Once the position is
                 // known to be out of bounds, the step is redone from the original position with
                 // the reduced ones, so even the first overshooting step is damped.
-                if(ClampTouchFator(pos))
+                if(ClampTouchFactor(pos))
                 {
                     pos = transform.position;
                     pos.x += touch.deltaPosition.x*_xLocalTouchCoef;
@@ -294,7 +294,7 @@ public class CameraController : SingleScript<CameraController>
                         _smoothMoveTime = SMOOTH_TIME_LIMIT;
                     }
 
-                    StartCoroutine(MoveInertion());
+                    StartCoroutine(MoveInertia());
                 }
 				else if (!IsInBounds(transform.position))
 				{
@@ -430,11 +430,11 @@ public class CameraController : SingleScript<CameraController>
 
     #region Public
 
-    public void SetUp(bool zoommed)
+    public void SetUp(bool zoomed)
     {
         MainMenuWorldItem world = MainMenuManager.instance.currentWorld;
 
-        _isWorldView = !zoommed;
+        _isWorldView = !zoomed;
         if (_isWorldView)
         {
             transform.position = world.remoteness;
@@ -550,7 +550,7 @@ public class CameraController : SingleScript<CameraController>
         if (_isWorldView && !_isViewChanging)
         {
             worldPos.z = Z_POS_ZOOM_MAX;
-            Vector3 dir = (ClampLocalPosotion(worldPos) - transform.position).normalized;
+            Vector3 dir = (ClampLocalPosition(worldPos) - transform.position).normalized;
 
             SelectLevelItemOnZoom();
             StartCoroutine(ZoomIn(ZOOM_SPEED*0.5f, dir));
@@ -595,7 +595,7 @@ public class CameraController : SingleScript<CameraController>
         MainMenuLevelItem goTo;
         // The world shown on the map, which can differ from the profile's current one.
         int world = MainMenuManager.instance.currentWorldNum;
-        if (PlayerProfile.IsWorldComplited(world))
+        if (PlayerProfile.IsWorldCompleted(world))
         {
             goTo = MainMenuManager.instance.currentWorld[24];
         }
@@ -612,7 +612,7 @@ public class CameraController : SingleScript<CameraController>
 
     private IEnumerator MoveCameraWithInertion(Vector3 destPos)
     {
-        destPos = ClampLocalPosotion(destPos);
+        destPos = ClampLocalPosition(destPos);
 
         _isViewChanging = true;
 
@@ -836,7 +836,7 @@ public class CameraController : SingleScript<CameraController>
     /// from INERTIA_SPEED_FACTOR to zero over _smoothMoveTime. A last delta of 20 px starts at 2
     /// units per frame. _lastDelta is overwritten when the glide has to be pointed back inside.
     /// </summary>
-    private IEnumerator MoveInertion()
+    private IEnumerator MoveInertia()
     {
         Vector3 startPos = transform.position;
 
@@ -857,7 +857,7 @@ public class CameraController : SingleScript<CameraController>
                 newPos.x += _lastDelta.x*factor;
                 newPos.y -= _lastDelta.y*factor;
 
-                transform.position = ClampLocalPosotion(newPos);
+                transform.position = ClampLocalPosition(newPos);
 
                 // The glide stops early only when clamping changed both axes at once.
                 if (!Mathf.Approximately(newPos.x, transform.position.x)
@@ -923,7 +923,7 @@ public class CameraController : SingleScript<CameraController>
                     // is inside and sprung back otherwise.
                     if (IsInBoundsX(newPos.x))
                     {
-                        transform.position = ClampLocalPosotion(newPos);
+                        transform.position = ClampLocalPosition(newPos);
                     }
                     else
                     {
@@ -987,7 +987,7 @@ public class CameraController : SingleScript<CameraController>
                 {
                     if (IsInBoundsY(newPos.y))
                     {
-                        transform.position = ClampLocalPosotion(newPos);
+                        transform.position = ClampLocalPosition(newPos);
                     }
                     else
                     {
@@ -1293,7 +1293,7 @@ public class CameraController : SingleScript<CameraController>
     /// an edge gives LOCAL_TOUCH_COEF / (1 + 4 * 0.5), a third of normal. Returns true if either
     /// axis is outside.
     /// </summary>
-    private bool ClampTouchFator(Vector3 value)
+    private bool ClampTouchFactor(Vector3 value)
     {
         CameraBounds bounds = MainMenuManager.instance.currentWorld.bounds;
 
@@ -1345,7 +1345,7 @@ public class CameraController : SingleScript<CameraController>
         return outOfBounds;
     }
 
-    private Vector3 ClampLocalPosotion(Vector3 value)
+    private Vector3 ClampLocalPosition(Vector3 value)
     {
         CameraBounds bounds = MainMenuManager.instance.currentWorld.bounds;
 

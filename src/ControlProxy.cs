@@ -8,7 +8,7 @@ public class ControlProxy : InputListener
 	public bool needSelector = true;
 	public event Action<ControlType> ActivateControl_Event;
 	public event Action<ControlType> DeactivateControl_Event;
-	public event Action ControlAvalaible_Event;
+	public event Action ControlAvailable_Event;
 	public event Action<int> TeleportationBegan_Event;
 	public event Action<int> TeleportationHappened_Event;
 	public event Action<int> TeleportationEnded_Event;
@@ -22,7 +22,7 @@ public class ControlProxy : InputListener
 	public static readonly float MOVING_SPEED  = 300f; //px/s
 
 	public ControlType 			controlCaps;
-	public TeleportContainer[]	telepotrModels 	{ get; private set; }
+	public TeleportContainer[]	teleportModels 	{ get; private set; }
 	public TransformPair[]		TelepotrPoint;
 	[HideInInspector]
 	public int 					CurrentPoint;
@@ -45,7 +45,7 @@ public class ControlProxy : InputListener
 	private float 			_currentRot;
 	private Vector3 		_initialRot;
 	private Vector3 		_initialRotTargetDir = Vector3.zero;
-	private Vector3 		_rotationVelosity = Vector3.zero;
+	private Vector3 		_rotationVelocity = Vector3.zero;
 	private float 			_rotationSensitivity = 0.05f;
 	private float 			_sensitivityFactor = 1f;
 	private float 			_offsetFromCamera;
@@ -127,15 +127,15 @@ protected bool				_isSelected;
 		}
 		else if (controlCaps == ControlType.TELEPORTATION)
 		{
-			telepotrModels = new TeleportContainer[TelepotrPoint.Length];
+			teleportModels = new TeleportContainer[TelepotrPoint.Length];
 			
-			for (int i=0; i<telepotrModels.Length; i++)
+			for (int i=0; i<teleportModels.Length; i++)
 			{
-				// One marker is spawned per teleport point, so telepotrModels and TelepotrPoint
+				// One marker is spawned per teleport point, so teleportModels and TelepotrPoint
 				// share indices.
 				var marker = Instantiate(Resources.Load("Prefabs/TeleportPlace"), TelepotrPoint[i].Point, Quaternion.identity) as GameObject;
 				
-				telepotrModels[i] = new TeleportContainer() { anim = marker.GetComponentInChildren<AnimationProxy>(),
+				teleportModels[i] = new TeleportContainer() { anim = marker.GetComponentInChildren<AnimationProxy>(),
 				                                              rend = marker.AddComponent<RenderProxy>(),
 				                                              halo = marker.AddComponent<HaloProxy>()};
 				
@@ -143,8 +143,8 @@ protected bool				_isSelected;
 														fullSize = 50,
 														shouldSaveActive = true
 													};
-				telepotrModels[i].halo.Setup( haloParams );
-				telepotrModels[i].halo.UpdatePosition( TelepotrPoint[i].Point );
+				teleportModels[i].halo.Setup( haloParams );
+				teleportModels[i].halo.UpdatePosition( TelepotrPoint[i].Point );
 			}
 		}
 	}
@@ -153,8 +153,8 @@ protected bool				_isSelected;
 		_parentObjectActivated = true;
 		_touchCollider.SetActive(true);
 		
-		if (ControlAvalaible_Event != null)
-			ControlAvalaible_Event();
+		if (ControlAvailable_Event != null)
+			ControlAvailable_Event();
 	}
 	
 	public override void Deactivate ()
@@ -330,9 +330,9 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 		                                             Mathf.Deg2Rad * TURN_RATE_MAX * Mathf.Pow(rate, 2.7f) * Time.deltaTime, 1f );
 
 
-		// Smoothing needs _rotationVelosity kept between frames; y is dropped and the vector
+		// Smoothing needs _rotationVelocity kept between frames; y is dropped and the vector
 		// renormalised so rotation stays horizontal.
-		newDirection = Vector3.SmoothDamp (initialDirection, newDirection, ref _rotationVelosity, 0.1f);
+		newDirection = Vector3.SmoothDamp (initialDirection, newDirection, ref _rotationVelocity, 0.1f);
 		newDirection.y = 0f;
 		newDirection.Normalize();
 		if (_controlable is Player)
@@ -357,7 +357,7 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 
 		Vector3 newDirection = Vector3.RotateTowards( initialDirection, new Vector3( direction.x, 0f, direction.y ).normalized,
 		                                             Mathf.Deg2Rad * TURN_RATE_MAX * Mathf.Pow(rate, 3) * Time.deltaTime, 1f );
-		newDirection = Vector3.SmoothDamp (initialDirection, newDirection, ref _rotationVelosity, 0.1f);
+		newDirection = Vector3.SmoothDamp (initialDirection, newDirection, ref _rotationVelocity, 0.1f);
 
 		// Builds a synthetic drag 50 px along the direction from a point 10 px along it, so the
 		// touch code sees a 40 px move.
@@ -717,7 +717,7 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 	{
 		// Beam events keep firing while the marker animation plays, so beams follow the object
 		// until TeleportationEnded.
-		while(telepotrModels[CurrentPoint].anim.isPlaying)
+		while(teleportModels[CurrentPoint].anim.isPlaying)
 		{
 			SingleScript<LevelDummyHolder>.instance.GenerateNewBeamEvent();
 			if (Teleportation_Event != null)

@@ -59,10 +59,10 @@ public class EnergyObject : BeamReciever
 		rayCastCollider.enabled = false;
 		particles.Play();
 		animProxy.gameObject.SetActive(false);
-		StartCoroutine(DefferedDeath());
+		StartCoroutine(DeferredDeath());
 	}
 
-	IEnumerator DefferedDeath()
+	IEnumerator DeferredDeath()
 	{
 		moveParticles.SetActive(true);
 

@@ -42,7 +42,7 @@ public class GameManager : SingleScript<GameManager>
 		private set;
 	}
 
-	public bool wasComleted
+	public bool wasCompleted
 	{
 		get;
 		private set;
@@ -121,7 +121,7 @@ public class GameManager : SingleScript<GameManager>
 		timeTxt = LocaleManager.GetText("Time");
 		totalTxt = LocaleManager.GetText("Total");
 		recordTxt = LocaleManager.GetText("Record");
-		wasComleted = PlayerProfile.isCurrentWorldCompleted;
+		wasCompleted = PlayerProfile.isCurrentWorldCompleted;
 		wasEnough = PlayerProfile.starsEnoughForCurrentWorld;
 		cachedLevelState = PlayerProfile.currentLevelStatus.levelState;
 	}
@@ -409,7 +409,7 @@ public class GameManager : SingleScript<GameManager>
 			break;
 
 		case GamepadButtonControl.BUTTON_RIGHT:
-			if (pressState == GamepadPressState.BEGIN && !PopupManager.instance.isPopup && !PopupManager.instance.isFaiding)
+			if (pressState == GamepadPressState.BEGIN && !PopupManager.instance.isPopup && !PopupManager.instance.isFading)
 			{
 				GameGUI.instance.OnPause();
 			}
@@ -515,12 +515,12 @@ public class GameManager : SingleScript<GameManager>
 
 		// Alpha drops by FADE_SPEED per second, so a fade takes about 1 s; input comes back only
 		// after it is fully transparent.
-		float alfa = 1f;
+		float alpha = 1f;
 		while(true)
 		{
-			if (alfa > 0f)
+			if (alpha > 0f)
 			{
-				fadeRenderer.material.SetColor("_Color", new Color(0f, 0f, 0f, alfa));
+				fadeRenderer.material.SetColor("_Color", new Color(0f, 0f, 0f, alpha));
 				yield return null;
 			}
 			else
@@ -531,7 +531,7 @@ public class GameManager : SingleScript<GameManager>
 				StartCount();
 				yield break;
 			}
-			alfa -= Time.deltaTime * FADE_SPEED;
+			alpha -= Time.deltaTime * FADE_SPEED;
 		}
 	}
 
@@ -542,12 +542,12 @@ public class GameManager : SingleScript<GameManager>
 		isUnloading = true;
 		fadeRenderer.gameObject.SetActive(true);
 		
-		float alfa = 0f;
+		float alpha = 0f;
 		while(true)
 		{
-			if (alfa < 1f)
+			if (alpha < 1f)
 			{
-				fadeRenderer.material.SetColor("_Color", new Color(0f, 0f, 0f, alfa));
+				fadeRenderer.material.SetColor("_Color", new Color(0f, 0f, 0f, alpha));
 				yield return null;
 			}
 			else
@@ -556,7 +556,7 @@ public class GameManager : SingleScript<GameManager>
 				yield break;
 			}
 			
-			alfa += Time.deltaTime * FADE_SPEED;
+			alpha += Time.deltaTime * FADE_SPEED;
 		}
 	}
 	#endregion

@@ -9,10 +9,10 @@ public class GamepadAxisState
     public Vector2 direction;
     public GamepadPressState pressed;
 
-    public GamepadAxisState(GamepadAxisControl ctrl, Vector2 dir, GamepadPressState prs)
+    public GamepadAxisState(GamepadAxisControl ctrl, Vector2 dir, GamepadPressState state)
     {
         control = ctrl;
         direction = dir;
-        pressed = prs;
+        pressed = state;
     }
 }

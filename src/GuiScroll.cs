@@ -118,7 +118,7 @@ public class GuiScroll : CustomBehaviour
         _lastDelta = t.deltaPosition;
         if (isInBounds)
         {
-            StartCoroutine(MoveInertion());
+            StartCoroutine(MoveInertia());
         }
         else
         {
@@ -173,7 +173,7 @@ public class GuiScroll : CustomBehaviour
         }
     }
 
-    private IEnumerator MoveInertion()
+    private IEnumerator MoveInertia()
     {
         float glideDuration = Mathf.Abs(_lastDelta.y);
         // Glide length is the release delta in seconds, capped at 0.7, with speed falling linearly

@@ -10,7 +10,7 @@ public class LanguagePopup : PopupBase
     public GameObject[] LanguageButtons;
     private CheckButton[] _buttons;
 
-    string _cashedLang;
+    string _cachedLang;
 
     public override void BuildGUI()
     {
@@ -36,13 +36,13 @@ public class LanguagePopup : PopupBase
         }
         // The language at open is kept so CloseGUI logs an analytics event only when it actually
         // changed.
-        _cashedLang = LocaleManager.CurLang;
+        _cachedLang = LocaleManager.CurLang;
         CheckBox();
     }
 
     protected override void CloseGUI()
     {
-        if (_cashedLang != LocaleManager.CurLang)
+        if (_cachedLang != LocaleManager.CurLang)
         {
             var parameters = new Dictionary<string, string> { { "SET_TO:", LocaleManager.CurLang } };
 

@@ -177,7 +177,7 @@ public class MainMenuLevelItem : InputListener
 		_isTouched = false;
 	}
 	
-	private void ShooseLevelstuff()
+	private void ChooseLevelStuff()
 	{						
 			SingleScript<MenuGUI>.instance.Hide();
             SingleScript<InputManager>.instance.SetEnable(false);
@@ -195,7 +195,7 @@ public class MainMenuLevelItem : InputListener
 				if(_levelState != LevelState.CLOSED)
 				{
 	       			NonScriptableSingleton<PlayerProfile>.instance.SetCurrentLevel(_worldId, _levelId);
-					ShooseLevelstuff();
+					ChooseLevelStuff();
 				}
 			}
 			else

@@ -344,7 +344,7 @@ public class MainMenuManager : SingleScript<MainMenuManager>
 		MainMenuLevelItem item;
 		
 		// The world shown on the map, which can differ from the profile's current one.
-		if(PlayerProfile.IsWorldComplited(currentWorldNum))
+		if(PlayerProfile.IsWorldCompleted(currentWorldNum))
 		{
 			// A completed world selects its last level. Otherwise the world's opened level is
 			// selected.

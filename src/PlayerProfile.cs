@@ -130,7 +130,7 @@ public class PlayerProfile : NonScriptableSingleton<PlayerProfile>
     }
     public static bool isCurrentWorldCompleted
     {
-        get { return IsWorldComplited(instance._currentLevel.Key); }
+        get { return IsWorldCompleted(instance._currentLevel.Key); }
     }
     public static bool isCurrentWorldFull
     {
@@ -155,7 +155,7 @@ public class PlayerProfile : NonScriptableSingleton<PlayerProfile>
     /// <summary>
     /// The paid unlock makes every world report completed, whatever its saved flag says.
     /// </summary>
-    public static bool IsWorldComplited(int index)
+    public static bool IsWorldCompleted(int index)
     {
         return instance._worldsCompl[index] || instance._unlockedForDonate;
     }

@@ -12,7 +12,7 @@ public class PopupManager : NonScriptableSingleton<PopupManager>
 	public static PelnevikButton selectedButton;
 	
 	// Private VARIABLES ---------------------------------------------------
-	private bool _isFaiding = false;
+	private bool _isFading = false;
 	private List<PopupBase> _activePopups = new List<PopupBase>();
 	/// <summary>
 	/// Base position of the first popup; each stacked popup is raised by _stepHeight above the one
@@ -54,15 +54,15 @@ public class PopupManager : NonScriptableSingleton<PopupManager>
 		}
 	}
 	
-	public bool isFaiding
+	public bool isFading
 	{
 		get
 		{			
-			return _isFaiding;
+			return _isFading;
 		}
 		set
 		{			
-			_isFaiding = value;
+			_isFading = value;
 		}
 	}
 	// Public METHODS ------------------------------------------------------

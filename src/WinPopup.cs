@@ -5,7 +5,7 @@ using System.Linq;
 public class WinPopup : PopupBase
 {
 	const float SCORE_PER_SECOND = 150;
-	const float TIME_DELAY_BTVN_ROWS = 0.5f;
+	const float TIME_DELAY_BETWEEN_ROWS = 0.5f;
 	public TextMesh firstRowLeft;
 	public TextMesh firstRowRight;
 	public TextMesh firstRowTotal;
@@ -129,9 +129,9 @@ public class WinPopup : PopupBase
 		// Level value 24 is the 25th and last level of a world; completing it may trigger the
 		// world-complete cutscene in the menu.
 		if(PlayerProfile.currentLevel.Value == 24){//the last level
-			// wasComleted differs from the current flag only when this play completed the world,
+			// wasCompleted differs from the current flag only when this play completed the world,
 			// so the cutscene moves on and opens the next world only if stars suffice.
-			if(SingleScript<GameManager>.instance.wasComleted!=PlayerProfile.isCurrentWorldCompleted){
+			if(SingleScript<GameManager>.instance.wasCompleted!=PlayerProfile.isCurrentWorldCompleted){
 				if(PlayerProfile.starsEnoughForCurrentWorld){
 					CSCompleteWorld.SetStart(OpenWorld.MOVE_N_OPEN);
 				}
@@ -152,7 +152,7 @@ public class WinPopup : PopupBase
 	void NextButtonStuff()
 	{
 		if(PlayerProfile.currentLevel.Value == 24){//the last level
-			if(SingleScript<GameManager>.instance.wasComleted!=PlayerProfile.isCurrentWorldCompleted){
+			if(SingleScript<GameManager>.instance.wasCompleted!=PlayerProfile.isCurrentWorldCompleted){
 				if(PlayerProfile.starsEnoughForCurrentWorld){
 					CSCompleteWorld.SetStart(OpenWorld.MOVE_N_OPEN);
 				}
@@ -181,7 +181,7 @@ public class WinPopup : PopupBase
 		firstRowLeft.text = SingleScript<GameManager>.instance.starsTxt;
 		firstRowRight.text = "0";
 		secondRow.text = "0";
-		yield return new WaitForSeconds(TIME_DELAY_BTVN_ROWS);
+		yield return new WaitForSeconds(TIME_DELAY_BETWEEN_ROWS);
 		StartCoroutine(ScrollScoreForTime(0));
 	}
 	
@@ -222,7 +222,7 @@ public class WinPopup : PopupBase
 			score = 300;
 		}
 		float curScore = 0;
-		yield return new WaitForSeconds(TIME_DELAY_BTVN_ROWS);//delay
+		yield return new WaitForSeconds(TIME_DELAY_BETWEEN_ROWS);//delay
 		
 		firstRowLeft.text = SingleScript<GameManager>.instance.timeTxt;
 		firstRowRight.text = time.GetTimeStringFromSeconds();
@@ -251,7 +251,7 @@ public class WinPopup : PopupBase
 	
 	IEnumerator ShowTotalScore()
 	{
-		yield return new WaitForSeconds(TIME_DELAY_BTVN_ROWS);
+		yield return new WaitForSeconds(TIME_DELAY_BETWEEN_ROWS);
 
 		firstRowLeft.gameObject.SetActive(false);
 		firstRowRight.gameObject.SetActive(false);
@@ -260,14 +260,14 @@ public class WinPopup : PopupBase
 		// The record text is shown only for completed levels whose score changed for this world.
 		if(SingleScript<GameManager>.instance.cachedLevelState == LevelState.COMPLETED){
 			if(NonScriptableSingleton<ScoreManager>.instance.ScoreHasChanged(PlayerProfile.currentLevel.Key)){
-				StartCoroutine(DefferedShowInscription());
+				StartCoroutine(DeferredShowInscription());
 			}
 		}
 	}
 	
-	IEnumerator DefferedShowInscription()
+	IEnumerator DeferredShowInscription()
 	{
-		yield return new WaitForSeconds(TIME_DELAY_BTVN_ROWS);//delay
+		yield return new WaitForSeconds(TIME_DELAY_BETWEEN_ROWS);//delay
 		SoundManager.PlaySound("Record");
 		textRecord.text = SingleScript<GameManager>.instance.recordTxt;
 		textRecordBack.text = SingleScript<GameManager>.instance.recordTxt;

@@ -181,10 +181,10 @@ public class LevelTests : Fresh
 		// 69 stars.
 		for (int i = 0; i < PlayerProfile.LEVEL_PER_WORLD_AMOUNT; i++)
 			profile.CompleteLevel(0, i, i < 23 ? 3 : 0, 30f);
-		Assert.True(PlayerProfile.IsWorldComplited(0));
+		Assert.True(PlayerProfile.IsWorldCompleted(0));
 		Assert.False(PlayerProfile.IsWorldAvailable(1));
 		profile.Load();
-		Assert.True(PlayerProfile.IsWorldComplited(0));
+		Assert.True(PlayerProfile.IsWorldCompleted(0));
 		Assert.False(PlayerProfile.IsWorldAvailable(1));
 
 		profile.CompleteLevel(0, 24, 1, 30f);

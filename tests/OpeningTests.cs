@@ -13,7 +13,7 @@ public class OpeningTests : Fresh
 		// The gamepad notice closes, then Play; a press while the cutscene runs is not honoured.
 		Run("BUTTON_DOWN", "BUTTON_DOWN", "BUTTON_DOWN");
 		CSOpenCutscene cutscene = SingleScript<CSOpenCutscene>.instance;
-		Assert.True(cutscene.isPlaing);
+		Assert.True(cutscene.isPlaying);
 
 		CSOpenHelper[] buds = Object.FindObjectsOfType<CSOpenHelper>();
 		List<string> closed = new List<string>();
