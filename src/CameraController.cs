@@ -1151,8 +1151,8 @@ public class CameraController : SingleScript<CameraController>
             }
             else
             {
-                // Alpha is forced to 1 because the loop exits with alpha at or past 1 without drawing
-                // that value.
+                // Alpha is forced to 1 because the loop exits with alpha at or past 1 without
+                // drawing that value.
                 fadeRenderer.material.SetColor("_Color",  new Color(0f, 0f, 0f, 1f));
                 // The opening scene is loaded by name; other scene types go through SceneLoader.
                 if (sceneType != SceneType.OPENING)

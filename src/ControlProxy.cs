@@ -665,7 +665,8 @@ private void BeginControl( Vector2 firstTouchPos, bool isReallyTouched ) {
 	}
 	
 	/// <summary>
-	/// Reverse of AnimateTeleportOut: spins down from _finalSpeed and scales back up to 1 at the new point.
+	/// Reverse of AnimateTeleportOut: spins down from _finalSpeed and scales back up to 1 at the new
+	/// point.
 	/// </summary>
 	private IEnumerator AnimateTeleportIn() {
 
