@@ -84,8 +84,9 @@ public static class GameScenes
 
 		Blank.Object("LevelDummyHolder").AddComponent<LevelDummyHolder>();
 		Blank.Object("SolutionManager").AddComponent<SolutionManager>();
-		// At the firefly button's point: harvested energy flies there.
-		FireflySpawner spawner = Blank.Object("FireflySpawner", null, 560f, GUI_HEIGHT, -300f).AddComponent<FireflySpawner>();
+		// Under the firefly icon, where the destroyed button stood: harvested energy flies there.
+		Vector3 iconPos = gui.fireflyIcon.transform.position;
+		FireflySpawner spawner = Blank.Object("FireflySpawner", null, iconPos.x, GUI_HEIGHT, iconPos.z).AddComponent<FireflySpawner>();
 		spawner.fireflyPrefab = (Resources.Load(FIREFLY) as GameObject).GetComponent<FireflyController>();
 	}
 
